@@ -1,0 +1,73 @@
+// Stand-in for the Boo runtime (Boo.Lang, Boo.Lang.Runtime; the library cannot be had here): the helpers that compiled UnityScript calls, written for this project.
+using System;
+using System.Collections;
+using System.Globalization;
+
+namespace Boo.Lang
+{
+	public class Hash : Hashtable
+	{
+	}
+}
+
+namespace Boo.Lang.Runtime
+{
+	public static class RuntimeServices
+	{
+		public static string op_Addition(string lhs, string rhs)
+		{
+			return lhs + rhs;
+		}
+
+		public static string op_Addition(string lhs, object rhs)
+		{
+			return lhs + text(rhs);
+		}
+
+		public static string op_Addition(object lhs, string rhs)
+		{
+			return text(lhs) + rhs;
+		}
+
+		static string text(object value)
+		{
+			if (value is IFormattable f) return f.ToString(null, CultureInfo.InvariantCulture);
+			return value == null ? "" : value.ToString();
+		}
+
+		// Boo truthiness.
+		public static bool ToBool(object value)
+		{
+			if (value == null) return false;
+			if (value is bool b) return b;
+			if (value is string s) return s.Length != 0;
+			if (value is UnityEngine.Object o) return (bool)o;
+			if (is_number(value)) return Convert.ToDouble(value) != 0;
+			return true;
+		}
+
+		public static int UnboxInt32(object value)
+		{
+			if (value is float || value is double || value is decimal) return (int)Convert.ToDouble(value);
+			return Convert.ToInt32(value);
+		}
+
+		public static object Coerce(object value, Type to_type)
+		{
+			if (value == null || to_type.IsInstanceOfType(value)) return value;
+			if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(to_type)) return Convert.ChangeType(value, to_type);
+			throw new InvalidCastException("Cannot coerce " + value.GetType() + " to " + to_type);
+		}
+
+		static bool is_number(object value)
+		{
+			switch (Type.GetTypeCode(value.GetType())) {
+			case TypeCode.SByte: case TypeCode.Byte: case TypeCode.Int16: case TypeCode.UInt16:
+			case TypeCode.Int32: case TypeCode.UInt32: case TypeCode.Int64: case TypeCode.UInt64:
+			case TypeCode.Single: case TypeCode.Double: case TypeCode.Decimal: case TypeCode.Char:
+				return true;
+			}
+			return false;
+		}
+	}
+}
