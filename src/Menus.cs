@@ -601,9 +601,9 @@ public class Menus : MonoBehaviour
 		else
 		{
 			int seconds_per_coin = State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index];
-			// The regen table value is treated as seconds here, but
-			// Offline_Multasking_Coin_Regeneration divides minutes by the same value. Example: 4
-			// coins short at 30 per coin schedules a notification in 120 seconds.
+			// The regen table value is minutes per coin, as Offline_Multasking_Coin_Regeneration
+			// reads it, so this total is in minutes despite its name. Example: 4 coins short at 9
+			// per coin schedules a notification 36 minutes later.
 			int seconds_till_full_coins = coins_remaining_to_max * seconds_per_coin;
 			m_notifications.schedule_max_regen_notification(seconds_till_full_coins, State.Get_Coin_Regen_Limit());
 		}

@@ -241,7 +241,7 @@ public class Pan_Player : MonoBehaviour
 		m_coin_bonus_count++;
 		// Once the count reaches the number of bonus messages, it is pinned there. No further
 		// message is shown, but the combo keeps its timer alive.
-		if (m_coin_bonus_count > UnityScript.Lang.Extensions.get_length((Array)TRANS_BONUS_MESSAGES)) m_coin_bonus_count = UnityScript.Lang.Extensions.get_length((Array)TRANS_BONUS_MESSAGES); else
+		if (m_coin_bonus_count > UnityScript.Lang.Extensions.get_length((System.Array)TRANS_BONUS_MESSAGES)) m_coin_bonus_count = UnityScript.Lang.Extensions.get_length((System.Array)TRANS_BONUS_MESSAGES); else
 		{
 			Display_Coin_Bonus(m_coin_bonus_count, coin_type);
 			if (m_coin_bonus_count == (int)4) State.sound_script.play_menu_sfx("cookie_attack");
@@ -316,7 +316,7 @@ public class Pan_Player : MonoBehaviour
 	{
 		// The combo count is clamped to 0..6 to index the increments table. For example, a 5-coin
 		// combo adds 69 points and a 7-coin combo still adds only 81.
-		count = (int)Mathf.Clamp(count, (int)0, UnityScript.Lang.Extensions.get_length((Array)a_bonus_increments) - (int)1);
+		count = (int)Mathf.Clamp(count, (int)0, UnityScript.Lang.Extensions.get_length((System.Array)a_bonus_increments) - (int)1);
 		m_bonus_count += a_bonus_increments[count];
 		// Combos longer than three coins also turn a random coin silver, whether or not a drop is
 		// earned.

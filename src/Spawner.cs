@@ -763,4 +763,19 @@ public partial class Spawner : MonoBehaviour {
 		
 		if ( outside ) Remove_Coin( coin_transform.gameObject );
 	}
+	
+	/// <summary>
+	/// Takes the coin out of whichever list holds it and hands it back to the pool.
+	/// </summary>
+	public virtual void Remove_Coin ( GameObject coin ) {
+		foreach( Array coins in new Array[] { m_gold_coins_in_game, m_gold_coins_using_box_in_game, m_special_coins_in_game } ) {
+			for( int i = 0; i < coins.length; i++ ) {
+				if( (GameObject) coins[i] == coin ) {
+					coins.RemoveAt(i);
+					m_coin_pool_script.return_object( coin );
+					return;
+				}
+			}
+		}
+	}
 }

@@ -30,6 +30,7 @@ public class State : MonoBehaviour
     static public OptionsMenu options_menu_script;
     static public SpecialCookiesMenu special_cookies_menu_script;
     static public Plugins plugins_script;
+    static public ResetBoard reset_board_script;
     static public bool welcomed;
     static public int device_generation;
     static public bool paused;
