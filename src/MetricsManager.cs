@@ -53,8 +53,6 @@ public class MetricsManager {
 		
 		Dictionary<string, string> event_parameters = new Dictionary<string, string>();
 		foreach( string key in keys ) event_parameters[key] = parameters[key].ToString();
-		// Events belong to a session: on resume Menus may log before Flurry hears of the resume.
-		Flurry.s_instance.start_session();
 		FlurryAgent.logEvent( event_name, event_parameters );
 	}
 }
