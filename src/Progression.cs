@@ -201,9 +201,8 @@ int num = 5;
 	}
 	
 	/// <summary>
-	/// Rebuilds level, level_req and m_previous_level_req from a total amount of experience. The
-	/// early loop uses &gt;= and the later loop uses &gt;, so XP exactly equal to a threshold past
-	/// level 4 does not yet count as a level-up.
+	/// Rebuilds level, level_req and m_previous_level_req from a total amount of experience. Both
+	/// loops use &gt;=, as Add_XP does, so XP exactly equal to a threshold counts as a level-up.
 	/// </summary>
 	public static void  Loading_Determine_Level_And_Level_Reqs (int experience){
 	
@@ -223,7 +222,7 @@ int num = 5;
 		  break;
 		}
 		
-		while (experience > level_req)
+		while (experience >= level_req)
 		{
 		  	m_previous_level_req = level_req;
 			level_req = level_req * level_req_increase_multiplier + level_req_increase_coefficient;
