@@ -182,15 +182,17 @@ public class RuleTests
 	public void Tapjoy_credits_only_the_increase_of_its_running_total_once()
 	{
 		using var play = Board(0);
-		play.Do("wait 6", "pause", "resume", "wait 6");	// whatever an earlier game left on the offer walls
 		int coins = Play.Int("total_coins");
-		TapjoyAndroid.test_award_points(30);
-		Assert.Contains("+ 30 Free Cookies!", play.Do("pause", "resume", "wait 6"));
-		TapjoyAndroid.test_award_points(15);
-		Assert.Contains("+ 15 Free Cookies!", play.Do("pause", "resume", "wait 6"));
-		Assert.Equal(coins + 45, Play.Int("total_coins"));
-		play.Restart();
-		Assert.DoesNotContain("Free Cookies", play.Do("wait 6"));
+		try {
+			TapjoyAndroid.test_award_points(30);
+			Assert.Contains("+ 30 Free Cookies!", play.Do("pause", "resume", "wait 6"));
+			TapjoyAndroid.test_award_points(15);
+			Assert.Contains("+ 15 Free Cookies!", play.Do("pause", "resume", "wait 6"));
+			Assert.Equal(coins + 45, Play.Int("total_coins"));
+			play.Restart();
+			Assert.DoesNotContain("Free Cookies", play.Do("wait 6"));
+		}
+		finally { TapjoyAndroid.test_award_points(-45); }	// the offer server keeps its total across launches: leave none for later tests
 	}
 
 	[Fact]
