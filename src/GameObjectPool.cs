@@ -38,18 +38,10 @@ public class GameObjectPool : MonoBehaviour {
 		
 		coin.SetActiveRecursively(true);
 		
-		// A reused coin may have been grown, or left mid-shower or mid-sparkle when it was handed
-		// back (its coroutines stopped then), so it is put back as the prefab has it.
+		// A reused coin may have been grown by a special or giant conversion.
 		coin.transform.localScale = prefab.transform.localScale;
-		coin.rigidbody.velocity = new Vector3(0, 0, 0);
-		coin.rigidbody.angularVelocity = new Vector3(0, 0, 0);
-		coin.rigidbody.drag = prefab.rigidbody.drag;
 		
 		Coin coin_script = (Coin) coin.GetComponent(typeof(Coin));
-		Coin prefab_script = (Coin) prefab.GetComponent(typeof(Coin));
-		coin_script.EMITTER_FX.emit = false;
-		coin_script.EMITTER_FX.minEmission = prefab_script.EMITTER_FX.minEmission;
-		coin_script.EMITTER_FX.maxEmission = prefab_script.EMITTER_FX.maxEmission;
 		coin_script.m_coin_type = coin_type;
 		coin_script.touched_down = 0;
 		// Coin.Start turns Update off for all but giant cookies; a reused coin may become one.
