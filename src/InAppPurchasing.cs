@@ -152,6 +152,7 @@ public class InAppPurchasing : MonoBehaviour
 	
 	public virtual void Make_Purchase(string ID)
 	{
+		StartCoroutine(Communicating_Billing_System());
 		IABAndroid.purchaseProduct(ID);
 	}
 	
