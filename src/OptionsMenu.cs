@@ -63,6 +63,7 @@ public class OptionsMenu : MonoBehaviour
     }
     private void Apply_Button_Effect(GameObject touched_object)
     {
+        Push_Or_Release_Button(touched_object, false);
         if (touched_object == OBJ_B_SOUND_ON_OFF)
         {
             ToggleSoundOnOff();
