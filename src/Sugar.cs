@@ -36,8 +36,7 @@ public class Sugar : MonoBehaviour
 
 	virtual public void  Notification_Sugar(int amount_to_add)
 	{
-		// Only 1 sugar is added, whatever amount the message shows.
-		Add_Sugar(1);
+		Add_Sugar(amount_to_add);
 		State.IAP_script.StartCoroutine_Auto(State.IAP_script.Bought_Coins_Message("+ " + amount_to_add + " Free Sugar!"));
 	}
 
