@@ -260,7 +260,7 @@ public void  Set_Level_Req_When_Leveling_Up (){
 		// of which use the new level.
 		current_level +=1;
 		
-		if( current_level ==10 && State.instant_effects_script.Is_Enabled() ){
+		if( current_level ==3 && State.instant_effects_script.Is_Enabled() ){
 		
 			State.instant_effects_script.Close_Menu();
 			State.instant_effects_script.Open_Menu();
