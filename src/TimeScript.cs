@@ -16,6 +16,20 @@ public class TimeScript : MonoBehaviour
     }
 
     /// <summary>
+    /// Stamps the logoff time as the game goes to the background or quits, so the time offline
+    /// is counted from then.
+    /// </summary>
+    virtual public void  OnApplicationPause(bool paused)
+    {
+        if (paused) Get_Minutes_Passed();
+    }
+
+    virtual public void  OnApplicationQuit()
+    {
+        Get_Minutes_Passed();
+    }
+
+    /// <summary>
     /// Reading the gap also stamps the current time, so each call measures from the previous call.
     /// </summary>
     virtual public int Get_Minutes_Passed(){
