@@ -17,6 +17,7 @@ public class MenuTests
 			low.Start();
 			Assert.Contains("HUD -> Instant Effects (locked)", low.Do("tap OPEN_INSTANT_EFFECTS"));
 			Assert.Contains("until Level 3", low.text);
+			Assert.Contains("Instant Effects (locked) -> Instant Effects", low.Do("fall pan 1"));	// reaching level 3 opens them
 		}
 		using var play = new Play("current_xp", 150, "player_sugar", 20);
 		play.Start();
@@ -59,7 +60,9 @@ public class MenuTests
 		play.Start();
 		Assert.Contains("HUD -> Shop", play.Do("tap IAP_OPEN_SHOP"));
 		Assert.Contains("billing: purchase get_50_dozer_cookies: cancelled", play.Do("tap IAP_GET_50_COOKIES"));
-		Assert.Contains("COMMUNICATING:    Purchase Cancelled", play.Do("wait 1"));
+		Assert.Contains("+ COMMUNICATING: Connecting", play.text);
+		Assert.DoesNotContain("billing: purchase", play.Do("tap IAP_GET_50_COOKIES"));	// no second purchase while connecting
+		Assert.Contains("->    Purchase Cancelled", play.Do("wait 1"));
 		IABAndroid.test_complete_purchase(InAppPurchasing.GET_50_Cookies);
 		Assert.Contains("BOUGHT_COINS_MESSAGE: +50 Cookies!", play.Do("show"));
 		Assert.Equal(100, Play.Int("total_coins"));
@@ -80,6 +83,7 @@ public class MenuTests
 		Assert.Contains("HUD -> Options", play.Do("tap MENU"));
 		Assert.Contains("BUTTON_ON_OFF: On -> Off", play.Do("tap SOUND_ON_OFF"));
 		Assert.Equal(0, Play.Int("sound_onoff"));
+		Assert.Equal(UnityEngine.Color.white, UnityEngine.GameObject.Find("SOUND_ON_OFF").renderer.material.color);	// released, not left pressed
 		Assert.Contains("notifications cancelled", play.Do("tap NOTIFICATIONS"));
 		Assert.Equal(0, Play.Int("notifications_onoff"));
 		Assert.Contains("playhaven: content more_games", play.Do("tap MORE_GAMES"));
@@ -170,7 +174,7 @@ public class MenuTests
 		play.Start();
 		Assert.Contains("TOTAL_COINS: 50 -> 100", play.Do("send Pan_Player Add_50_Coins"));
 		Assert.Contains("MAIN_ICON_VALUE: 1 -> 51", play.Do("send Pan_Player Add_50_Sugar"));
-		Assert.Contains("MAIN_ICON_VALUE: 51 -> 52", play.Do("send Sugar Notification_Sugar 5"));
+		Assert.Contains("MAIN_ICON_VALUE: 51 -> 56", play.Do("send Sugar Notification_Sugar 5"));
 		Assert.Contains("+ 5 Free Sugar!", play.text);
 		Assert.Contains("HUD -> Reset Board", play.Do("send ResetBoard Show_Reset_Message true"));
 		Assert.Contains("Reset Board -> HUD", play.Do("tap RESET_YES"));

@@ -150,6 +150,16 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void Offline_time_counts_from_the_pause_not_from_the_start_of_the_session()
+	{
+		using var play = Board(0, "total_coins", 40);
+		object[] session_start = Stamp("logoff_", DateTime.Now.AddMinutes(-100));
+		for (int i = 0; i < session_start.Length; i += 2) PlayerPrefs.SetInt((string)session_start[i], (int)session_start[i + 1]);
+		Assert.DoesNotContain("Cookies regenerated", play.Do("tap CONTINUE", "pause", "resume", "wait 0.1"));
+		Assert.Equal(40, Play.Int("total_coins"));
+	}
+
+	[Fact]
 	public void Full_regeneration_time_wraps_past_midnight_and_reads_12_am_or_12_pm()
 	{
 		// At level 569 the limit is 163 cookies, 9 minutes each: up to 24h27m away. Cookies are saved so the game's time
