@@ -115,7 +115,7 @@ public class Host
 			case "net":
 				if (words.Length < 2 || (words[1] != "on" && words[1] != "off")) return "usage: net on|off";
 				Application.internetReachability = words[1] == "on" ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable;
-				Frame();
+				Run(0.1f);	// the plugins start on the frames after the network comes
 				return null;
 			case "pause": Engine.Pause(true); return null;
 			case "resume": Engine.Pause(false); Frame(); return null;
