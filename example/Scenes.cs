@@ -149,6 +149,10 @@ public static class Scenes
 		Buttons(effects, effects.transform, ("OBJ_B_CLOSE_MENU", 0.85f, 1.35f), ("OBJ_B_USE_CANDY_CANES", -0.6f, 0.5f),
 			("OBJ_B_USE_GIANT_COOKIE", 0, 0.5f), ("OBJ_B_USE_COOKIE_SHOWER", 0.6f, 0.5f), ("OBJ_B_GO_TO_COOKIE_STORE", 0, -0.6f));
 		Buttons(effects, effects.TRANS_LOCKED_MESSAGE, ("OBJ_B_CLOSE_LOCKED_MESSAGE", 0, -0.6f));
+		// Their backdrops, behind the buttons and over the whole screen, catch the taps that would reach the board and the HUD.
+		effects.OBJ_B_BOX_USE_EFFECTS = Box(Obj("BOX_USE_EFFECTS", effects.transform, 0, 2, 0.1f), 4.8f, 4, 0.05f, false);
+		effects.OBJ_B_BOX_STORE = Box(Obj("BOX_STORE", effects.transform, 0, -2, 0.1f), 4.8f, 4, 0.05f, false);
+		effects.OBJ_B_BOX_LOCKED = Box(Obj("BOX_LOCKED", effects.TRANS_LOCKED_MESSAGE, 0, 0, 0.1f), 4.8f, 8, 0.05f, false);
 		Texts(effects, effects.TRANS_LOCKED_MESSAGE, ("OBJ_T_LOCKED_MESSAGE", 0, 0.3f));
 		Texts(effects, hud, ("OBJ_T_MAIN_ICON_VALUE", 0.85f, -1.45f));
 		Set(effects, "OBJ_T_LOCKED_TITLE", Label(Obj("LOCKED_TITLE", effects.TRANS_LOCKED_MESSAGE, 0, 0.8f, 0), "[LOCKED TITLE]"));
@@ -217,6 +221,8 @@ public static class Scenes
 		collections.PREFAB_FX_NEW_TRINKET_SPARKLE.AddComponent<ParticleEmitter>();
 		collections.A_COLLECTION_SCRIPTS = new Collection[7];
 		for (int k = 0; k < 7; k++) collections.A_COLLECTION_SCRIPTS[k] = Collection_Object(k, collections.transform);
+		collections.OBJ_UNLOCKED_TEXT_BACKGROUND = Obj("UNLOCKED_TEXT_BACKGROUND", prizes, 0, 0, 0);
+		collections.TEXT_UNLOCKED = Text("UNLOCKED", collections.OBJ_UNLOCKED_TEXT_BACKGROUND.transform, 0, 0);	// shows and hides with its background
 		Fill(collections, prizes);
 		Fill(trade, null);
 		foreach (FieldInfo field in typeof(PrizesBuyingSelling).GetFields())
