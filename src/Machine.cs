@@ -10,17 +10,19 @@ public class Machine : MonoBehaviour {
 	public Transform TRANS_PIT_COLLISION_RIGHT;
 
 	private float m_starting_z_position;
+	private float m_starting_right_x_position;
 
   void Awake () {
 		State.machine_script = this;
   }
 
 	/// <summary>
-	/// The left edge's starting x is cached once and used as the base for both edges. Calling this
-	/// a second time would use an already shifted position as the new base.
+	/// Each edge's starting x is cached once and used as that edge's base. Calling this a second
+	/// time would use already shifted positions as the new bases.
 	/// </summary>
 	public void Start_Machine_Script () {
 		m_starting_z_position = TRANS_PIT_COLLISION_LEFT.localPosition.x;
+		m_starting_right_x_position = TRANS_PIT_COLLISION_RIGHT.localPosition.x;
 		Update_Pit_Collision_Location ();
 	}
 
@@ -41,9 +43,8 @@ public class Machine : MonoBehaviour {
                                                                                                   TRANS_PIT_COLLISION_LEFT.localPosition.y,
                                                                                                   TRANS_PIT_COLLISION_LEFT.localPosition.z);
 
-		// The right edge uses the same base and offset as the left, so both edges end up at the
-		// same x.
-		float right_x = m_starting_z_position + modifier;
+		// The right edge moves the same distance from its own base, in the opposite direction.
+		float right_x = m_starting_right_x_position - modifier;
 		TRANS_PIT_COLLISION_RIGHT.localPosition = TRANS_PIT_COLLISION_RIGHT.localPosition = new Vector3 (right_x,
                                                                                                      TRANS_PIT_COLLISION_RIGHT.localPosition.y,
                                                                                                      TRANS_PIT_COLLISION_RIGHT.localPosition.z);

@@ -181,5 +181,6 @@ public class BoardTests
 		Shows(play.Do("wait 2.5"), "+ LEVEL_UP: [LEVEL UP]", "MAIN_ICON_VALUE: 1 -> 2", "-> 38 cookies", "- SHOWER_COIN", "+ GIANT_COIN");
 		Assert.Equal(2, Play.Int("player_sugar"));
 		Assert.Equal(-0.04f, pit_edge.localPosition.x, 3);
+		Assert.Equal(0.04f, State.machine_script.TRANS_PIT_COLLISION_RIGHT.localPosition.x, 3);
 	}
 }
