@@ -35,6 +35,7 @@ public class MenuButtonInput : MonoBehaviour
                 
                 if(InputTools.Phase_is_Began(touch))
                 {
+                    m_down_button = null;
                     if (InputTools.Raycast_Hit_Something(touch))
                     {
                         m_down_button = InputTools.hit_object;

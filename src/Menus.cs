@@ -226,6 +226,7 @@ public class Menus : MonoBehaviour
 			
 			if ( InputTools.Phase_is_Began(touch) )
 			{
+				m_down_button = null;
 				if ( InputTools.Raycast_Hit_Something(touch) )
 				{
 					m_down_button = InputTools.hit_object;
@@ -247,6 +248,10 @@ public class Menus : MonoBehaviour
 					{
 						Button_Cancel (m_down_button);	
 					}
+				}
+				else
+				{
+					Button_Cancel (m_down_button);
 				}
 				
 			}

@@ -109,6 +109,7 @@ public class ResetBoard: MonoBehaviour
 			
 			if (InputTools.Phase_is_Began(touch))
 			{			
+				m_down_button = null;
 				if (InputTools.Raycast_Hit_Something(touch))
 				{
 					m_down_button = InputTools.hit_object;
@@ -132,6 +133,10 @@ public class ResetBoard: MonoBehaviour
 						Button_Cancel(m_down_button);
 					}
 				}				
+				else
+				{
+					Button_Cancel(m_down_button);
+				}
 			}
 			else
 			{

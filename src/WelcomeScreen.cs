@@ -139,6 +139,7 @@ public class WelcomeScreen : MonoBehaviour
             var hit = new RaycastHit();
             if(InputTools.Phase_is_Began(touch))
             {
+                m_down_button = null;
                 // Only colliders within 100 units of the camera count as touched.
                 if (Physics.Raycast(ray, out hit, 100))
                 {

@@ -62,6 +62,7 @@ public class BoardTests
 		Shows(play.Start(), "screen: Welcome", "COINS_GAINED: While offline,  / 4 Cookies regenerated!",
 			"OFFLINE_RATE: 7 Minutes", "ONLINE_RATE: 24 Seconds", "REGEN_LIMIT: Regeneration Limit = 50");
 		Assert.Equal(44, Play.Int("total_coins"));
+		Assert.Contains("screen: Welcome", play.Press_Off_Then_Lift_On("CONTINUE"));	// no press of its own
 		Assert.Contains("+ PROMPT_WHY message", play.Do("tap WHY"));
 		Assert.Contains("screen: Welcome -> HUD", play.Do("tap CONTINUE"));
 

@@ -81,6 +81,7 @@ public class MenuTests
 		using var play = new Play();
 		play.Start();
 		Assert.Contains("HUD -> Options", play.Do("tap MENU"));
+		Assert.Contains("BUTTON_ON_OFF: On", play.Press_Off_Then_Lift_On("SOUND_ON_OFF"));	// no press of its own
 		Assert.Contains("BUTTON_ON_OFF: On -> Off", play.Do("tap SOUND_ON_OFF"));
 		Assert.Equal(0, Play.Int("sound_onoff"));
 		Assert.Equal(UnityEngine.Color.white, UnityEngine.GameObject.Find("SOUND_ON_OFF").renderer.material.color);	// released, not left pressed
@@ -100,6 +101,7 @@ public class MenuTests
 		using var play = new Play("Version", 1.5f);
 		play.Start();
 		Assert.Contains("HUD -> Exit", play.Do("key back"));
+		Assert.Contains("screen: Exit", play.Press_Off_Then_Lift_On("YES_EXIT"));	// no press of its own: no quit
 		Assert.Contains("Exit -> HUD", play.Do("tap NO_DONT_EXIT"));
 		Assert.Contains("HUD -> Options", play.Do("key menu"));
 		Assert.Contains("Options -> HUD", play.Do("key back"));
@@ -177,6 +179,8 @@ public class MenuTests
 		Assert.Contains("MAIN_ICON_VALUE: 51 -> 56", play.Do("send Sugar Notification_Sugar 5"));
 		Assert.Contains("+ 5 Free Sugar!", play.text);
 		Assert.Contains("HUD -> Reset Board", play.Do("send ResetBoard Show_Reset_Message true"));
+		// A touch from empty space lifted on Yes is no press of Yes, whatever an earlier touch pressed.
+		Assert.Contains("screen: Reset Board", play.Press_Off_Then_Lift_On("RESET_YES"));
 		Assert.Contains("Reset Board -> HUD", play.Do("tap RESET_YES"));
 		Assert.Equal("29 cookies, 0 special, 1 treats, 0 sugar jars", Board(play));
 	}

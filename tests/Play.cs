@@ -45,6 +45,20 @@ public class Play : IDisposable
 		return Start();
 	}
 
+	// A press on the named button lifted over empty space (the screen's corner), then a touch from there lifted on the
+	// button, a frame each; then `show`.
+	public string Press_Off_Then_Lift_On(string name)
+	{
+		GameObject button = Engine.Objects().Find(o => o.name == name && o.active && o.collider);
+		Vector2 on = Camera.main.WorldToScreenPoint(button.transform.position), off = new Vector2(0, 0);
+		foreach (Touch touch in new[] { new Touch(on, TouchPhase.Began), new Touch(off, TouchPhase.Ended),
+			new Touch(off, TouchPhase.Began), new Touch(on, TouchPhase.Ended) }) {
+			Engine.touches.Add(touch);
+			Engine.Frame();
+		}
+		return Do("show");
+	}
+
 	public static int Int(string key) { return PlayerPrefs.GetInt(key, -999); }
 
 	public void Dispose()
