@@ -286,14 +286,14 @@ public partial class Spawner : MonoBehaviour {
 			location_coin = (GameObject) m_gold_coins_in_game[random_gc_index];
 			// Coins with |x| above 0.75 count as edge coins and are swapped for a more central
 			// one. If none is found, location_coin becomes null and the coroutine ends below.
-			if(Mathf.Abs(location_coin.transform.position.x) > 0.75f) {
+			if(!location_coin || Mathf.Abs(location_coin.transform.position.x) > 0.75f) {
 				location_coin = (GameObject) Find_Coin_Not_On_Edge( random_gc_index, true );
 			}
 		}
 		else if(m_gold_coins_using_box_in_game.length > 0) {
 			int random_gc_index = Random.Range(0, m_gold_coins_using_box_in_game.length);
 			location_coin = (GameObject) m_gold_coins_using_box_in_game[random_gc_index];
-			if(Mathf.Abs(location_coin.transform.position.x) > 0.75f) {
+			if(!location_coin || Mathf.Abs(location_coin.transform.position.x) > 0.75f) {
 				location_coin = (GameObject) Find_Coin_Not_On_Edge( random_gc_index, false );
 			}
 		}
@@ -345,7 +345,7 @@ public partial class Spawner : MonoBehaviour {
 					break;
 				}
 				GameObject candidate = (GameObject) m_gold_coins_in_game[new_object_index];
-				if(Mathf.Abs(candidate.transform.position.x) <= 0.75f) {
+				if(candidate && Mathf.Abs(candidate.transform.position.x) <= 0.75f) {
 					return m_gold_coins_in_game[new_object_index];
 				}
 			}
@@ -368,7 +368,7 @@ public partial class Spawner : MonoBehaviour {
 					break;
 				}
 				GameObject candidate = (GameObject) m_gold_coins_using_box_in_game[new_object_index];
-				if(Mathf.Abs(candidate.transform.position.x) <= 0.75f) {
+				if(candidate && Mathf.Abs(candidate.transform.position.x) <= 0.75f) {
 					return m_gold_coins_using_box_in_game[new_object_index];
 				}
 			}
@@ -621,16 +621,16 @@ public partial class Spawner : MonoBehaviour {
 			GameObject active_coin = (GameObject) m_gold_coins_in_game[i];
 			//if coin is null we cant do this
 			if( !active_coin ) continue; //dont save coins that have been popped.
-			num_coins_saved++;
 			
 			Transform active_coin_transform = active_coin.transform;
 			
-			PlayerPrefs.SetFloat("s_nbCoinx" + i, active_coin_transform.position.x);
-			PlayerPrefs.SetFloat("s_nbCoiny" + i, active_coin_transform.position.y);
-			PlayerPrefs.SetFloat("s_nbCoinz" + i, active_coin_transform.position.z);
-			PlayerPrefs.SetFloat("s_nbCoinax" + i, active_coin_transform.eulerAngles.x);
-			PlayerPrefs.SetFloat("s_nbCoinay" + i, active_coin_transform.eulerAngles.y);
-			PlayerPrefs.SetFloat("s_nbCoinaz" + i, active_coin_transform.eulerAngles.z);	
+			PlayerPrefs.SetFloat("s_nbCoinx" + num_coins_saved, active_coin_transform.position.x);
+			PlayerPrefs.SetFloat("s_nbCoiny" + num_coins_saved, active_coin_transform.position.y);
+			PlayerPrefs.SetFloat("s_nbCoinz" + num_coins_saved, active_coin_transform.position.z);
+			PlayerPrefs.SetFloat("s_nbCoinax" + num_coins_saved, active_coin_transform.eulerAngles.x);
+			PlayerPrefs.SetFloat("s_nbCoinay" + num_coins_saved, active_coin_transform.eulerAngles.y);
+			PlayerPrefs.SetFloat("s_nbCoinaz" + num_coins_saved, active_coin_transform.eulerAngles.z);	
+			num_coins_saved++;
 		}
 		PlayerPrefs.SetInt("s_nb_coins_saved", num_coins_saved);
 		
@@ -642,16 +642,16 @@ public partial class Spawner : MonoBehaviour {
 			GameObject active_coin = (GameObject) m_gold_coins_using_box_in_game[i];
 			//if coin is null we cant do this
 			if( !active_coin ) continue; //dont save coins that have been popped.
-			num_coins_saved++;
 			
 			Transform active_coin_transform = active_coin.transform;
 			
-			PlayerPrefs.SetFloat("s_bCoinx" + i, active_coin_transform.position.x);
-			PlayerPrefs.SetFloat("s_bCoiny" + i, active_coin_transform.position.y);
-			PlayerPrefs.SetFloat("s_bCoinz" + i, active_coin_transform.position.z);
-			PlayerPrefs.SetFloat("s_bCoinax" + i, active_coin_transform.eulerAngles.x);
-			PlayerPrefs.SetFloat("s_bCoinay" + i, active_coin_transform.eulerAngles.y);
-			PlayerPrefs.SetFloat("s_bCoinaz" + i, active_coin_transform.eulerAngles.z);	
+			PlayerPrefs.SetFloat("s_bCoinx" + num_coins_saved, active_coin_transform.position.x);
+			PlayerPrefs.SetFloat("s_bCoiny" + num_coins_saved, active_coin_transform.position.y);
+			PlayerPrefs.SetFloat("s_bCoinz" + num_coins_saved, active_coin_transform.position.z);
+			PlayerPrefs.SetFloat("s_bCoinax" + num_coins_saved, active_coin_transform.eulerAngles.x);
+			PlayerPrefs.SetFloat("s_bCoinay" + num_coins_saved, active_coin_transform.eulerAngles.y);
+			PlayerPrefs.SetFloat("s_bCoinaz" + num_coins_saved, active_coin_transform.eulerAngles.z);	
+			num_coins_saved++;
 		}
 		PlayerPrefs.SetInt("s_b_coins_saved", num_coins_saved);
 		
@@ -663,18 +663,18 @@ public partial class Spawner : MonoBehaviour {
 			GameObject active_coin = (GameObject) m_special_coins_in_game[i];
 			//if coin is null we cant do this
 			if( !active_coin ) continue; //dont save coins that have been popped.
-			num_coins_saved++;
 			
 			Transform active_coin_transform = active_coin.transform;
 			active_coin_script = (Coin) active_coin.GetComponent(typeof(Coin));
 			
-			PlayerPrefs.SetInt("s_sp_coin_type" + i, active_coin_script.m_coin_type);
-			PlayerPrefs.SetFloat("s_sp_coin_x" + i, active_coin_transform.position.x);
-			PlayerPrefs.SetFloat("s_sp_coin_y" + i, active_coin_transform.position.y);
-			PlayerPrefs.SetFloat("s_sp_coin_z" + i, active_coin_transform.position.z);
-			PlayerPrefs.SetFloat("s_sp_coin_ax" + i, active_coin_transform.eulerAngles.x);
-			PlayerPrefs.SetFloat("s_sp_coin_ay" + i, active_coin_transform.eulerAngles.y);
-			PlayerPrefs.SetFloat("s_sp_coin_az" + i, active_coin_transform.eulerAngles.z);	
+			PlayerPrefs.SetInt("s_sp_coin_type" + num_coins_saved, active_coin_script.m_coin_type);
+			PlayerPrefs.SetFloat("s_sp_coin_x" + num_coins_saved, active_coin_transform.position.x);
+			PlayerPrefs.SetFloat("s_sp_coin_y" + num_coins_saved, active_coin_transform.position.y);
+			PlayerPrefs.SetFloat("s_sp_coin_z" + num_coins_saved, active_coin_transform.position.z);
+			PlayerPrefs.SetFloat("s_sp_coin_ax" + num_coins_saved, active_coin_transform.eulerAngles.x);
+			PlayerPrefs.SetFloat("s_sp_coin_ay" + num_coins_saved, active_coin_transform.eulerAngles.y);
+			PlayerPrefs.SetFloat("s_sp_coin_az" + num_coins_saved, active_coin_transform.eulerAngles.z);	
+			num_coins_saved++;
 		}
 		PlayerPrefs.SetInt("sp_coins_saved", num_coins_saved);
 		PlayerPrefs.SetInt("saved_all_coins", 1);
@@ -695,14 +695,14 @@ public partial class Spawner : MonoBehaviour {
 			GameObject active_coin = (GameObject) m_special_coins_in_game[i];
 			//if coin is null we cant do this
 			if( !active_coin ) continue; //dont save coins that have been popped.
-			num_coins_saved++;
 			
 			active_coin_script = (Coin) active_coin.GetComponent(typeof(Coin));
 			Transform active_coin_transform = active_coin.transform;
 			
-			PlayerPrefs.SetInt("s_sp_coin_type" + i, active_coin_script.m_coin_type);
-			PlayerPrefs.SetFloat("s_sp_coin_x" + i, active_coin_transform.position.x);
-			PlayerPrefs.SetFloat("s_sp_coin_z" + i, active_coin_transform.position.z);		
+			PlayerPrefs.SetInt("s_sp_coin_type" + num_coins_saved, active_coin_script.m_coin_type);
+			PlayerPrefs.SetFloat("s_sp_coin_x" + num_coins_saved, active_coin_transform.position.x);
+			PlayerPrefs.SetFloat("s_sp_coin_z" + num_coins_saved, active_coin_transform.position.z);		
+			num_coins_saved++;
 		}
 		PlayerPrefs.SetInt("sp_coins_saved", num_coins_saved);
 	}

@@ -79,19 +79,18 @@ public class Sugar : MonoBehaviour
 	
 	virtual public void Save_Sugar_Jars(){
 		int jars_saved = (int)0;
-		// Keys use the list index i, so a destroyed jar leaves a gap while the count stays lower,
-		// and the loader may then read stale or missing slots.
+		// Keys count only the jars saved, so a destroyed jar leaves no gap for the loader.
 		for (int i = (int)(0); i<m_sugar_jars_in_game.length; i++){
 			GameObject sugar_jar = (GameObject)m_sugar_jars_in_game[i];
 			if ((!sugar_jar))
 				continue;
 			Transform t = sugar_jar.transform;
-			PlayerPrefs.SetFloat("s_sjar_x" + i, t.position.x);
-			PlayerPrefs.SetFloat("s_sjar_y" + i, t.position.y);
-			PlayerPrefs.SetFloat("s_sjar_z" + i, t.position.z);
-			PlayerPrefs.SetFloat("s_sjar_ax" + i, t.eulerAngles.x);
-			PlayerPrefs.SetFloat("s_sjar_ay" + i, t.eulerAngles.y);
-			PlayerPrefs.SetFloat("s_sjar_az" + i, t.eulerAngles.z);
+			PlayerPrefs.SetFloat("s_sjar_x" + jars_saved, t.position.x);
+			PlayerPrefs.SetFloat("s_sjar_y" + jars_saved, t.position.y);
+			PlayerPrefs.SetFloat("s_sjar_z" + jars_saved, t.position.z);
+			PlayerPrefs.SetFloat("s_sjar_ax" + jars_saved, t.eulerAngles.x);
+			PlayerPrefs.SetFloat("s_sjar_ay" + jars_saved, t.eulerAngles.y);
+			PlayerPrefs.SetFloat("s_sjar_az" + jars_saved, t.eulerAngles.z);
 			++jars_saved;
 		}
 		PlayerPrefs.SetInt("sugar_jars_saved", jars_saved);
