@@ -385,6 +385,7 @@ public void  Set_Level_Req_When_Leveling_Up (){
 
 
 	public void  Reset_Progression (){
+		current_xp = 0;
 		PlayerPrefs.SetInt("current_xp", 0);
 	}
 	

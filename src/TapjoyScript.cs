@@ -5,7 +5,7 @@ using System.Collections;
 public class TapjoyScript : MonoBehaviour {
 
 	public GameObject android_manager;
-	private GameObject ios_manager;
+	public GameObject ios_manager;
 	private string TJ_ID;
 	private string TJ_SECRET;
 	bool tapjoy_featured_app_coroutine_active = false;
