@@ -650,11 +650,10 @@ public class Menus : MonoBehaviour
 			}
 			
 			int hours_in_24_hrs = hours_until_full + current_hour;
-			// Only one day is subtracted, so a total of 48 hours or more still leaves a value
-			// above 23.
+			// Whole days are taken off, so the hour stays within 0 to 23.
 			if(hours_in_24_hrs > 23)
 			{
-				hours_in_24_hrs = hours_in_24_hrs - 24;
+				hours_in_24_hrs = hours_in_24_hrs % 24;
 			}
 			
 			string am_pm = "AM";

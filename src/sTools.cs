@@ -55,12 +55,12 @@ public class sTools : MonoBehaviour
 	public static string Add_Commas_To_Number(int amount)
 	{
 		string temp = amount.ToString();
-		int length = temp.Length;
+		int length = temp.TrimStart('-').Length;
 		int pos = 3;
 		int num_of_commas = 0;
 
 		// Each pass inserts a comma three digits further left, counting commas already inserted.
-		// 1234567 becomes 1,234,567. A minus sign counts as a digit, so -123 becomes -,123.
+		// 1234567 becomes 1,234,567. A minus sign is not counted, so -123 stays -123.
 		while(length > pos) 
 		{
 			int num_of_digits = pos + num_of_commas;
