@@ -155,7 +155,8 @@ public class RuleTests
 		using var play = Board(0, "total_coins", 40);
 		object[] session_start = Stamp("logoff_", DateTime.Now.AddMinutes(-100));
 		for (int i = 0; i < session_start.Length; i += 2) PlayerPrefs.SetInt((string)session_start[i], (int)session_start[i + 1]);
-		Assert.DoesNotContain("Cookies regenerated", play.Do("tap CONTINUE", "pause", "resume", "wait 0.1"));
+		Assert.Contains("notification scheduled in 5400s", play.Do("tap CONTINUE", "pause"));	// 10 cookies short, 9 minutes each
+		Assert.DoesNotContain("Cookies regenerated", play.Do("resume", "wait 0.1"));
 		Assert.Equal(40, Play.Int("total_coins"));
 	}
 
