@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// One test a job on the board (DESIGN.md jobs 1-9), as a player starts and plays the game.
+// The board, as a player starts and plays the game.
 public class BoardTests
 {
 	// The saved logoff time, `minutes_ago` before now, as TimeScript stamps it.

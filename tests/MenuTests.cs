@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// One test a job on the menus, the app's life and the plugins (DESIGN.md jobs 10-19), as a player sees them.
+// The menus, the app's life and the plugins, as a player sees them.
 public class MenuTests
 {
 	// The board line of `show`, e.g. "32 cookies, 3 special, 1 treats, 0 sugar jars".

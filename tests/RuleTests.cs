@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// The rules, branches and error paths the jobs rest on, each driven where the player reaches it.
+// The rules, branches and error paths that play rests on, each driven where the player reaches it.
 public class RuleTests
 {
 	// A returning player's saved game, last stamped `away` minutes ago (tips and the old players' gift already had), started.

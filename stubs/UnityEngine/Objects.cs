@@ -1,5 +1,5 @@
 // Stand-in for Unity's engine API (UnityEngine), written for this project: Object, GameObject, Component, Behaviour,
-// MonoBehaviour, coroutine handles. Not Unity's code; behaviour follows /work/shared/DESIGN.md "The engine stand-in".
+// MonoBehaviour, coroutine handles. Not Unity's code; it behaves as the game relies on Unity to.
 using System;
 using System.Collections;
 using System.Collections.Generic;
