@@ -414,7 +414,7 @@ public class CollectionsManager : MonoBehaviour
 				swirl_position.y -= 0.1f;
 				trans.position = swirl_position;
 			}
-			else if (index == 4) //cheesecake
+			else if (index == CHEESECAKE_INDEX) //cheesecake
 			{
 				trans.eulerAngles = new Vector3(17, 288, 315); //else it comes at displayer really weird
 			}
@@ -853,33 +853,31 @@ public class CollectionsManager : MonoBehaviour
 			{
 				// Springs back at 2.5 units per second. The menu is set exactly to the boundary
 				// once the next step would cross it, so it never overshoots.
-				float new_speed = position_y - (RETURN_SPEED * Time.deltaTime);
+				float next_y = position_y - (RETURN_SPEED * Time.deltaTime);
 				Vector3 menu_position = TRANS_COLLECTIONS_MENU.localPosition;
 				
-				if (new_speed > COLLECTION_SCROLL_BOUNDRY_MAX_Y)
+				if (next_y > COLLECTION_SCROLL_BOUNDRY_MAX_Y)
 				{
-					menu_position.y = new_speed;
+					menu_position.y = next_y;
 				}
 				else
 				{
-					float new_position_y = COLLECTION_SCROLL_BOUNDRY_MAX_Y;
-					menu_position.y = new_position_y;
+					menu_position.y = COLLECTION_SCROLL_BOUNDRY_MAX_Y;
 				}
 				TRANS_COLLECTIONS_MENU.localPosition = menu_position;
 			}
 			else if (position_y < COLLECTION_SCROLL_BOUNDRY_MIN_Y) //return slowly to min y
 			{
-				float new_speed = position_y + (RETURN_SPEED * Time.deltaTime);
+				float next_y = position_y + (RETURN_SPEED * Time.deltaTime);
 				Vector3 menu_position = TRANS_COLLECTIONS_MENU.localPosition;
 				
-				if (new_speed < COLLECTION_SCROLL_BOUNDRY_MIN_Y)
+				if (next_y < COLLECTION_SCROLL_BOUNDRY_MIN_Y)
 				{
-					menu_position.y = new_speed;
+					menu_position.y = next_y;
 				}
 				else
 				{
-					float new_position_y = COLLECTION_SCROLL_BOUNDRY_MIN_Y;
-					menu_position.y = new_position_y;
+					menu_position.y = COLLECTION_SCROLL_BOUNDRY_MIN_Y;
 				}
 				TRANS_COLLECTIONS_MENU.localPosition = menu_position;
 			}

@@ -9,7 +9,7 @@ public class Machine : MonoBehaviour {
 	public Transform TRANS_PIT_COLLISION_LEFT;
 	public Transform TRANS_PIT_COLLISION_RIGHT;
 
-	private float m_starting_z_position;
+	private float m_starting_left_x_position;
 	private float m_starting_right_x_position;
 
   void Awake () {
@@ -21,7 +21,7 @@ public class Machine : MonoBehaviour {
 	/// time would use already shifted positions as the new bases.
 	/// </summary>
 	public void Start_Machine_Script () {
-		m_starting_z_position = TRANS_PIT_COLLISION_LEFT.localPosition.x;
+		m_starting_left_x_position = TRANS_PIT_COLLISION_LEFT.localPosition.x;
 		m_starting_right_x_position = TRANS_PIT_COLLISION_RIGHT.localPosition.x;
 		Update_Pit_Collision_Location ();
 	}
@@ -38,14 +38,14 @@ public class Machine : MonoBehaviour {
     else if (Progression.current_xp > 100) modifier = -0.04f;
     else if (Progression.current_xp >  25) modifier = -0.02f;
 
-    float left_x = m_starting_z_position + modifier;
-		TRANS_PIT_COLLISION_LEFT.localPosition = TRANS_PIT_COLLISION_LEFT.localPosition = new Vector3 (left_x,
+    float left_x = m_starting_left_x_position + modifier;
+		TRANS_PIT_COLLISION_LEFT.localPosition = new Vector3 (left_x,
                                                                                                   TRANS_PIT_COLLISION_LEFT.localPosition.y,
                                                                                                   TRANS_PIT_COLLISION_LEFT.localPosition.z);
 
 		// The right edge moves the same distance from its own base, in the opposite direction.
 		float right_x = m_starting_right_x_position - modifier;
-		TRANS_PIT_COLLISION_RIGHT.localPosition = TRANS_PIT_COLLISION_RIGHT.localPosition = new Vector3 (right_x,
+		TRANS_PIT_COLLISION_RIGHT.localPosition = new Vector3 (right_x,
                                                                                                      TRANS_PIT_COLLISION_RIGHT.localPosition.y,
                                                                                                      TRANS_PIT_COLLISION_RIGHT.localPosition.z);
 

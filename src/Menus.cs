@@ -605,12 +605,12 @@ public class Menus : MonoBehaviour
 		}
 		else
 		{
-			int seconds_per_coin = State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index];
+			int minutes_per_coin = State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index];
 			// The regen table value is minutes per coin, as Offline_Multasking_Coin_Regeneration
-			// reads it, so this total is in minutes despite its name. Example: 4 coins short at 9
-			// per coin schedules a notification 36 minutes later.
-			int seconds_till_full_coins = coins_remaining_to_max * seconds_per_coin;
-			m_notifications.schedule_max_regen_notification(seconds_till_full_coins, State.Get_Coin_Regen_Limit());
+			// reads it. Example: 4 coins short at 9 per coin schedules a notification 36 minutes
+			// later.
+			int minutes_till_full_coins = coins_remaining_to_max * minutes_per_coin;
+			m_notifications.schedule_max_regen_notification(minutes_till_full_coins, State.Get_Coin_Regen_Limit());
 		}
 		
 	}
@@ -626,26 +626,26 @@ public class Menus : MonoBehaviour
 		}
 		else
 		{
-			int seconds_per_coin = State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index];
-			int seconds_till_full_coins = seconds_per_coin * coins_remaining_to_max;
+			int minutes_per_coin = State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index];
+			int minutes_till_full_coins = minutes_per_coin * coins_remaining_to_max;
 			
-			// Here the per-coin value is read as minutes, so dividing by 60 splits the total into
-			// whole hours and leftover minutes. Example: 130 becomes 2 hours and 10 minutes.
-			int hours_until_full = seconds_till_full_coins / 60;
+			// Dividing by 60 splits the total into whole hours and leftover minutes. Example: 130
+			// becomes 2 hours and 10 minutes.
+			int hours_until_full = minutes_till_full_coins / 60;
 			
-			seconds_till_full_coins = seconds_till_full_coins - (hours_until_full*60);
+			minutes_till_full_coins = minutes_till_full_coins - (hours_until_full*60);
 			
 			int current_hour = State.time_script.Get_Hour_Now();
 			int current_minute = State.time_script.Get_Minute_Now();
 			
-			int seconds_plus_current_min =  seconds_till_full_coins + current_minute;
+			int minutes_plus_current_min =  minutes_till_full_coins + current_minute;
 			
 			
 			// Carries the minute overflow into the hour. Example: 10 leftover minutes at minute 55
 			// gives 65, which becomes minute 5 and one more hour.
-			if(seconds_plus_current_min >= 60)
+			if(minutes_plus_current_min >= 60)
 			{
-				seconds_plus_current_min = seconds_plus_current_min - 60;
+				minutes_plus_current_min = minutes_plus_current_min - 60;
 				hours_until_full++;				
 			}
 			
@@ -670,13 +670,13 @@ public class Menus : MonoBehaviour
 			}
 			
 			string min = null;
-			if(seconds_plus_current_min < 10)
+			if(minutes_plus_current_min < 10)
 			{
-				min = "0" + seconds_plus_current_min;
+				min = "0" + minutes_plus_current_min;
 			}
 			else
 			{
-				min = "" + seconds_plus_current_min;
+				min = "" + minutes_plus_current_min;
 			}
 			
 			OBJ_T_FULL_REGEN.text = "You will have\n" + State.Get_Coin_Regen_Limit() + " Cookies\nat " + hours_in_24_hrs + ":" + min + " " + am_pm;

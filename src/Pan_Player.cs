@@ -56,8 +56,8 @@ public class Pan_Player : MonoBehaviour
 	private int MAX_NON_SILVER_SPECIAL_COINS_IN_PLAY;
 	private int TRINKET_DROP_FREQUENCY;
 	private float m_sepcial_message_display_time;
-	private int num2;
-	private int num;
+	private int m_next_special_message_index;
+	private int m_next_bonus_message_count;
 	public Pan_Player() : base()
 	{
 		MAX_DELAY_BETWEEN_COINS = (float)(1);
@@ -537,7 +537,7 @@ public class Pan_Player : MonoBehaviour
 	public virtual void Display_TRANS_BLUE_COIN_MESSAGE()
 	{
 		// Each call shows the next of the five special messages, wrapping after the XP message.
-		switch (num2)
+		switch (m_next_special_message_index)
 		{
 			case 0: 
 			{
@@ -565,14 +565,14 @@ public class Pan_Player : MonoBehaviour
 				break;
 			}
 		}
-		if (num2 == (int)4) num2 = (int)0; else num2++;
+		if (m_next_special_message_index == (int)4) m_next_special_message_index = (int)0; else m_next_special_message_index++;
 	}
 	public virtual void Display_BONUS_COINS_MESSAGE()
 	{
 		// Steps through combo displays 0 to 4 and wraps. A count of 0 only runs the tutorial
 		// check.
-		Display_Coin_Bonus(num, (int)0);
-		num++;
-		if (num > (int)4) num = (int)0;
+		Display_Coin_Bonus(m_next_bonus_message_count, (int)0);
+		m_next_bonus_message_count++;
+		if (m_next_bonus_message_count > (int)4) m_next_bonus_message_count = (int)0;
 	}
 }

@@ -389,14 +389,14 @@ public partial class Spawner : MonoBehaviour {
 	public virtual void Spawn_Coins ( bool resetting ) {
 		Transform spawner_transform = TRANS_COIN_SPAWN;
 	
-		int y_offset_multiplier = 32;
-		if(resetting) y_offset_multiplier = 29;
+		int coins_to_spawn = 32;
+		if(resetting) coins_to_spawn = 29;
 	
 		float distance_apart = 0.39f;
 		float row_distance_apart = 0;
 		if(resetting) row_distance_apart = 0.02f;
 	
-		for(int i = 0; i < y_offset_multiplier; i++) {
+		for(int i = 0; i < coins_to_spawn; i++) {
 			int random_prefab_value = Random.Range(-1, 4);
 			GameObject new_coin = Spawn_Basic_Coin(spawner_transform.position, spawner_transform.rotation, random_prefab_value == -1);
 			Add_New_Gold_Coin( new_coin, random_prefab_value == -1 );

@@ -193,14 +193,14 @@ public class sGame : MonoBehaviour
 			
 			GameObject new_coin;
 			// Range(int,int) excludes the upper bound, so this yields -1, 0, 1 or 2. That makes -1
-			// a 1-in-4 golden coin.
+			// a 1-in-4 box-collider cookie.
 			int coin_num = UnityEngine.Random.Range( -1, 3 );
-			bool is_golden_coin = false;
+			bool use_box = false;
 			if ( coin_num == -1 )
-				is_golden_coin = true;
+				use_box = true;
 			
-			new_coin = State.spawner_script.Spawn_Basic_Coin(hit_position, OBJ_PLOW.transform.rotation, is_golden_coin);
-			State.spawner_script.Add_New_Gold_Coin( new_coin, is_golden_coin );
+			new_coin = State.spawner_script.Spawn_Basic_Coin(hit_position, OBJ_PLOW.transform.rotation, use_box);
+			State.spawner_script.Add_New_Gold_Coin( new_coin, use_box );
 			
 			// occaisionally flip the coin over so you can see the other side
 			if ( UnityEngine.Random.Range(0,10) == 0 )
