@@ -64,7 +64,7 @@ public class CrossPromo : MonoBehaviour
         }
         State.promo_script = this;
         // If a Chartboost interstitial fails to load, PlayHaven gets a chance to show one instead.
-        ChartBoostAndroidManager.didFailToLoadInterstitialEvent += new Action(((CrossPromo)this).Failed_ChartBoost);
+        ChartBoostAndroidManager.didFailToLoadInterstitialEvent += new Action(this.Failed_ChartBoost);
         m_last_input_time = Time.time;
         // Resumes any cooldown left over from the previous run, minus the wall-clock time that has
         // passed since then.
@@ -211,11 +211,10 @@ public class CrossPromo : MonoBehaviour
         }
         else
         {
-            int i;
             // Range(0, 2) on ints returns 0 or 1, so each network is tried first about half the
             // time.
-            i = UnityEngine.Random.Range(0, 2);
-            if (i == 0)
+            int first_network = UnityEngine.Random.Range(0, 2);
+            if (first_network == 0)
             {
                 // Chartboost is only used when both screen sides are under 1000 px.
                 if (Screen.width < 1000 && Screen.height < 1000)
@@ -293,11 +292,11 @@ public class CrossPromo : MonoBehaviour
             // Any stored value that differs from m_current_version, higher or lower, counts as an
             // update and marks this as a first session.
             m_previous_version = PlayerPrefs.GetFloat("Version", m_current_version);
-            Debug.Log(RuntimeServices.op_Addition("Version ", m_current_version));
+            Debug.Log("Version " + m_current_version);
             if (m_previous_version != m_current_version)
             {
                 m_first_session = true;
-                Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Version Update (", m_previous_version), "--->"), m_current_version), ")"));
+                Debug.Log("Version Update (" + m_previous_version + "--->" + m_current_version + ")");
             }
         }
         else
@@ -459,11 +458,10 @@ public class CrossPromo : MonoBehaviour
         {
             return;
         }
-        int i;
-        i = (int)Get_Seconds_Passed();
+        int seconds_passed = (int)Get_Seconds_Passed();
         // A clock set backward makes the elapsed time negative and raises the remainder. That is
         // why values over 300 are cleared below.
-        m_popped_up_long_time_left -= i;
+        m_popped_up_long_time_left -= seconds_passed;
         if (m_popped_up_long_time_left >= 0)
         {
             if (m_popped_up_long_time_left > 300)
@@ -506,21 +504,15 @@ public class CrossPromo : MonoBehaviour
         else
         {
             DateTime dateTime = DateTime.Now;
-            int i;
-            i = PlayerPrefs.GetInt("popped_up_year", dateTime.Year);
-            int i2;
-            i2 = PlayerPrefs.GetInt("popped_up_month", dateTime.Month);
-            int i3;
-            i3 = PlayerPrefs.GetInt("popped_up_day", dateTime.Day);
-            int i4;
-            i4 = PlayerPrefs.GetInt("popped_up_hour", dateTime.Hour);
-            int i5;
-            i5 = PlayerPrefs.GetInt("popped_up_minute", dateTime.Minute);
-            int i6;
-            i6 = PlayerPrefs.GetInt("popped_up_second", dateTime.Second);
+            int year = PlayerPrefs.GetInt("popped_up_year", dateTime.Year);
+            int month = PlayerPrefs.GetInt("popped_up_month", dateTime.Month);
+            int day = PlayerPrefs.GetInt("popped_up_day", dateTime.Day);
+            int hour = PlayerPrefs.GetInt("popped_up_hour", dateTime.Hour);
+            int minute = PlayerPrefs.GetInt("popped_up_minute", dateTime.Minute);
+            int second = PlayerPrefs.GetInt("popped_up_second", dateTime.Second);
             // Uses local time. A daylight-saving change can shift the elapsed time by an hour.
-            DateTime dateTime2 = new DateTime(i, i2, i3, i4, i5, i6);
-            result = (dateTime - dateTime2).TotalSeconds;
+            DateTime saved_time = new DateTime(year, month, day, hour, minute, second);
+            result = (dateTime - saved_time).TotalSeconds;
         }
         return result;
     }
@@ -531,11 +523,10 @@ public class CrossPromo : MonoBehaviour
         {
             m_last_input_time = Time.time;
         }
-        float f;
-        f = Time.time - m_last_input_time;
+        float idle_time = Time.time - m_last_input_time;
         // After 90 s without a touch, the popup is requested and the idle clock restarts. It
         // repeats every 90 s while the player stays idle.
-        if (!(f < 90))
+        if (!(idle_time < 90))
         {
             Show_Popup(false);
             m_last_input_time = Time.time;

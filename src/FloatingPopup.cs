@@ -69,12 +69,12 @@ public class FloatingPopup : MonoBehaviour
     {
         m_message_speed = message_speed;
         m_bonus_type = bonus_type;
-        if (plus_value != 0 && (bool)TEXT_NUMBER_VALUE)
+        if (plus_value != 0 && TEXT_NUMBER_VALUE)
         {
             // These large render queues draw the number and sparkles after the normal geometry.
             TEXT_NUMBER_VALUE.renderer.material.renderQueue = 9000;
             TEXT_NUMBER_VALUE.renderer.material.color = Color.black;
-            TEXT_NUMBER_VALUE.text = RuntimeServices.op_Addition("+", plus_value);
+            TEXT_NUMBER_VALUE.text = "+" + plus_value;
             m_plus_value = plus_value;
         }
         EMMITER_SPARKLE.renderer.material.renderQueue = 10000;
@@ -93,14 +93,11 @@ public class FloatingPopup : MonoBehaviour
     {
         if (m_floating_up)
         {
-            float delta_time;
-            delta_time = Time.deltaTime * m_message_speed;
-            float new_y_pos;
-            new_y_pos = m_transform.localPosition.y + delta_time;
+            float step = Time.deltaTime * m_message_speed;
+            float new_y_pos = m_transform.localPosition.y + step;
             if (!(new_y_pos < m_mid_screen_resting_y_pos))
             {
-                Vector3 local_position;
-                local_position = m_transform.localPosition;
+                Vector3 local_position = m_transform.localPosition;
                 local_position.y = m_mid_screen_resting_y_pos;
                 m_transform.localPosition = local_position;
                 m_mid_screen_wait_start_time = Time.time;
@@ -109,10 +106,9 @@ public class FloatingPopup : MonoBehaviour
             }
             else
             {
-                Vector3 local_position2;
-                local_position2 = m_transform.localPosition;
-                local_position2.y = new_y_pos;
-                m_transform.localPosition = local_position2;
+                Vector3 local_position = m_transform.localPosition;
+                local_position.y = new_y_pos;
+                m_transform.localPosition = local_position;
             }
         }
         else
@@ -134,52 +130,43 @@ public class FloatingPopup : MonoBehaviour
             {
                 if (m_floating_to_button)
                 {
-                    float d;
-                    d = Time.deltaTime * m_message_speed;
-                    float x;
-                    x = m_transform.localPosition.x + d * m_direction_to_button.x * 2;
-                    float new_y_pos2;
-                    new_y_pos2 = m_transform.localPosition.y + d * m_direction_to_button.y * 2;
+                    float step = Time.deltaTime * m_message_speed;
+                    float new_x_pos = m_transform.localPosition.x + step * m_direction_to_button.x * 2;
+                    float new_y_pos = m_transform.localPosition.y + step * m_direction_to_button.y * 2;
                     // Arrival is tested on x only, by projecting onto the x direction. When target
                     // x equals the current x, this is true on the first frame.
-                    if (!(m_direction_to_button.x * x < m_direction_to_button.x * m_target_position.x))
+                    if (!(m_direction_to_button.x * new_x_pos < m_direction_to_button.x * m_target_position.x))
                     {
-                        Vector3 local_position3;
-                        local_position3 = m_transform.localPosition;
+                        Vector3 local_position = m_transform.localPosition;
                         // The arrival position is hard-coded to (0, -30) rather than
                         // target_position.
-                        local_position3.x = 0;
-                        m_transform.localPosition = local_position3;
-                        Vector3 local_position4;
-                        local_position4 = m_transform.localPosition;
-                        local_position4.y = -30;
-                        m_transform.localPosition = local_position4;
+                        local_position.x = 0;
+                        m_transform.localPosition = local_position;
+                        local_position = m_transform.localPosition;
+                        local_position.y = -30;
+                        m_transform.localPosition = local_position;
                         m_floating_to_button = false;
                         Give_Bonus();
                         StartCoroutine_Auto(Destroy_Me_Soon());
                     }
                     else
                     {
-                        Vector3 local_position5;
-                        local_position5 = m_transform.localPosition;
-                        local_position5.x = x;
-                        m_transform.localPosition = local_position5;
-                        Vector3 local_position6;
-                        local_position6 = m_transform.localPosition;
-                        local_position6.y = new_y_pos2;
-                        m_transform.localPosition = local_position6;
+                        Vector3 local_position = m_transform.localPosition;
+                        local_position.x = new_x_pos;
+                        m_transform.localPosition = local_position;
+                        local_position = m_transform.localPosition;
+                        local_position.y = new_y_pos;
+                        m_transform.localPosition = local_position;
                     }
                 }
             }
         }
         if (m_expanding)
         {
-            float d2;
-            d2 = Time.deltaTime * m_expand_speed;
-            Vector3 scale_change;
+            float growth = Time.deltaTime * m_expand_speed;
             // Growth is multiplicative per frame. Only x is clamped to m_max_scale, so y and z can
             // overshoot slightly.
-            scale_change = m_transform.localScale + m_transform.localScale * d2;
+            Vector3 scale_change = m_transform.localScale + m_transform.localScale * growth;
             if (!(scale_change.x < m_max_scale))
             {
                 scale_change.x = m_max_scale;
@@ -191,9 +178,8 @@ public class FloatingPopup : MonoBehaviour
         {
             if (m_shrinking)
             {
-                float d3;
-                d3 = Time.deltaTime * m_shrink_speed;
-                m_transform.localScale = m_transform.localScale - m_transform.localScale * d3;
+                float shrinkage = Time.deltaTime * m_shrink_speed;
+                m_transform.localScale = m_transform.localScale - m_transform.localScale * shrinkage;
             }
         }
     }

@@ -104,12 +104,12 @@ public class Progression : MonoBehaviour{
 	public static void  Set_Progression (){
 // The bonus cycles 1..5 with the level, and extra_limit_increase counts completed cycles. At level
 // 12, (11 % 5) + 1 = 2 and 11 / 5 = 2.
-int num = 5;
+int bonus_count = 5;
 		 	
-			level_up_bonus = ((Progression.current_level - 1) % num) + 1;
-			extra_limit_increase= (Progression.current_level - 1) / num;
+			level_up_bonus = ((Progression.current_level - 1) % bonus_count) + 1;
+			extra_limit_increase= (Progression.current_level - 1) / bonus_count;
 			
-			if( ((Progression.current_level - 1) % num) > Progression.level_at_which_limit_increases)
+			if( ((Progression.current_level - 1) % bonus_count) > Progression.level_at_which_limit_increases)
 				extra_limit_increase +=(1);
       
 	}
@@ -142,9 +142,9 @@ int num = 5;
 		// 304.4: 4.25 * 42 / 84.4 ≈ 2.12.
 		float xp_level_bar_progress_scale_x = 4.25f * (current_xp - m_previous_level_req) / (float)(level_req - m_previous_level_req);
 		
-		Vector3 q = OBJ_LEVEL_BAR_PROGRESS.localScale;
-		q.x = xp_level_bar_progress_scale_x;
-		OBJ_LEVEL_BAR_PROGRESS.localScale = q;
+		Vector3 bar_scale = OBJ_LEVEL_BAR_PROGRESS.localScale;
+		bar_scale.x = xp_level_bar_progress_scale_x;
+		OBJ_LEVEL_BAR_PROGRESS.localScale = bar_scale;
 		
 		// Two- and three-digit levels shrink the number so it fits. Nothing here restores the
 		// default size.

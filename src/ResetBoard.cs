@@ -105,8 +105,6 @@ public class ResetBoard: MonoBehaviour
 			if (!State.testing_in_editor)
 				touch = Input.GetTouch(0);
 			
-			Ray ray3 = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
-			
 			if (InputTools.Phase_is_Began(touch))
 			{			
 				m_down_button = null;
