@@ -36,7 +36,7 @@ public class AdMobScript : MonoBehaviour {
 		// Ads count as failed while paused; on resume they are refreshed unless the quit popup is
 		// showing.
 		if (paused) State.adsFailedToLoad = true;
-		if (!paused && !State.m_quitting_popup && (bool)State.menus_script) {
+		if (!paused && !State.m_quitting_popup && State.menus_script) {
 			State.menus_script.enable_ads();
 			AdMobAndroid.refreshAd();	
 		}

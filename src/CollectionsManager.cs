@@ -803,7 +803,7 @@ public class CollectionsManager : MonoBehaviour
 				// pixels. Larger drags scroll and never press a button.
 				if (m_delta_y_position_total_this_touch <= m_max_delta_y_for_button_press)
 				{
-					Ray ray = Camera.main.ScreenPointToRay((Vector3)InputTools.Get_Position(touch_info) );
+					Ray ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch_info) );
 					RaycastHit hit = new RaycastHit();
 					
 					if (Physics.Raycast(ray, out hit, 100))

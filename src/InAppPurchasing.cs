@@ -77,7 +77,7 @@ public class InAppPurchasing : MonoBehaviour
 		TEXT_COMMUNICATING = (TextMesh)OBJ_T_COMMUNICATING.GetComponent(typeof(TextMesh));
 		OBJ_T_BOUGHT_COINS_MESSAGE = GameObject.Find("Text_Bought_Cookies");
 		TEXT_BOUGHT_COINS_MESSAGE = (TextMesh)OBJ_T_BOUGHT_COINS_MESSAGE.GetComponent(typeof(TextMesh));
-		main_camera = (GameObject)GameObject.Find("Main Camera");
+		main_camera = GameObject.Find("Main Camera");
 		TEXT_COMMUNICATING.gameObject.renderer.material.color = Color.black;
 		TEXT_BOUGHT_COINS_MESSAGE.gameObject.renderer.material.color = Color.black;
 		OBJ_T_COMMUNICATING.active = false;
@@ -94,7 +94,7 @@ public class InAppPurchasing : MonoBehaviour
 		while (!m_allow_purchase_button_press)
 		{
 			yield_count ++;
-			TEXT_COMMUNICATING.text = RuntimeServices.op_Addition(TEXT_COMMUNICATING.text, ".");
+			TEXT_COMMUNICATING.text += ".";
 			if (yield_count > 5)
 			{
 				yield_count = 0;
@@ -160,7 +160,7 @@ public class InAppPurchasing : MonoBehaviour
 	{
 		if (log_event)
 		{
-			GatherEventParametersIABPurchase(RuntimeServices.op_Addition(amount, purchase_type));
+			GatherEventParametersIABPurchase(amount + purchase_type);
 		}
 		StartCoroutine(Bought_Coins_Message(message_to_player));
 		m_time_since_last_successful_purchase = Time.realtimeSinceStartup;
@@ -180,9 +180,8 @@ public class InAppPurchasing : MonoBehaviour
 	
 	public virtual IEnumerator Bought_Coins_Message(string message)
 	{
-		bool a = true;
 		m_bought_coins_message_start_time = Time.realtimeSinceStartup;
-		if (OBJ_T_BOUGHT_COINS_MESSAGE.active == a)
+		if (OBJ_T_BOUGHT_COINS_MESSAGE.active)
 		{
 			TEXT_BOUGHT_COINS_MESSAGE.text = message;
 			yield break;
@@ -191,7 +190,7 @@ public class InAppPurchasing : MonoBehaviour
 		TEXT_BOUGHT_COINS_MESSAGE.text = message;
 		while (Time.realtimeSinceStartup - m_bought_coins_message_start_time < 5)
 		{
-			yield return new WaitForSeconds((float)1);
+			yield return new WaitForSeconds(1);
 		}
 		TEXT_BOUGHT_COINS_MESSAGE.text = string.Empty;
 		OBJ_T_BOUGHT_COINS_MESSAGE.active = false;
@@ -210,9 +209,9 @@ public class InAppPurchasing : MonoBehaviour
 			TEXT_COMMUNICATING.text = "Internet Connection Required.";
 		}
 		m_allow_purchase_button_press = true;
-		yield return new WaitForSeconds((float)1);
+		yield return new WaitForSeconds(1);
 		OBJ_T_COMMUNICATING.active = true;
-		yield return new WaitForSeconds((float)1);
+		yield return new WaitForSeconds(1);
 		OBJ_T_COMMUNICATING.active = false;
 	}
 	
@@ -224,11 +223,11 @@ public class InAppPurchasing : MonoBehaviour
 	public virtual void GatherEventParametersIABPurchase(string transactionType)
 	{
 		Hashtable parameters = new Hashtable();
-		((Hashtable)parameters)["Cookies"] = State.player_coins.ToString();
-		((Hashtable)parameters)["Sugar"] = Sugar.player_sugar.ToString();
-		((Hashtable)parameters)["Level"] = Progression.current_level.ToString();
-		int timesPurchasingThis = PlayerPrefs.GetInt(RuntimeServices.op_Addition("times_purchased_", transactionType), 0) + 1;
-		int xTimesPurchasingThis = PlayerPrefs.GetInt(RuntimeServices.op_Addition("previous_times_purchased_", transactionType), -1);
+		parameters["Cookies"] = State.player_coins.ToString();
+		parameters["Sugar"] = Sugar.player_sugar.ToString();
+		parameters["Level"] = Progression.current_level.ToString();
+		int timesPurchasingThis = PlayerPrefs.GetInt("times_purchased_" + transactionType, 0) + 1;
+		int xTimesPurchasingThis = PlayerPrefs.GetInt("previous_times_purchased_" + transactionType, -1);
 		int timesPurchasingCookies = PlayerPrefs.GetInt("times_purchased_cookies", 0);
 		int xTimesPurchasingCookies = PlayerPrefs.GetInt("previous_times_purchased_cookies", -1);
 		int timesPurchasingSugar = PlayerPrefs.GetInt("times_purchased_sugar", 0);
@@ -241,16 +240,16 @@ public class InAppPurchasing : MonoBehaviour
 		{
 			timesPurchasingCookies ++;
 		}
-		((Hashtable)parameters)["TimesPurchasingThis"] = timesPurchasingThis.ToString();
-		((Hashtable)parameters)["xTimesPurchasingThis"] = xTimesPurchasingThis.ToString();
-		PlayerPrefs.SetInt(RuntimeServices.op_Addition("previous_times_purchased_", transactionType), timesPurchasingThis);
-		((Hashtable)parameters)["TimesPurchasingCookies"] = timesPurchasingCookies.ToString();
-		((Hashtable)parameters)["xTimesPurchasingCookies"] = xTimesPurchasingCookies.ToString();
+		parameters["TimesPurchasingThis"] = timesPurchasingThis.ToString();
+		parameters["xTimesPurchasingThis"] = xTimesPurchasingThis.ToString();
+		PlayerPrefs.SetInt("previous_times_purchased_" + transactionType, timesPurchasingThis);
+		parameters["TimesPurchasingCookies"] = timesPurchasingCookies.ToString();
+		parameters["xTimesPurchasingCookies"] = xTimesPurchasingCookies.ToString();
 		PlayerPrefs.SetInt("previous_times_purchased_cookies", timesPurchasingCookies);
-		((Hashtable)parameters)["TimesPurchasingSugar"] = timesPurchasingSugar.ToString();
-		((Hashtable)parameters)["xTimesPurchasingSugar"] = xTimesPurchasingSugar.ToString();
+		parameters["TimesPurchasingSugar"] = timesPurchasingSugar.ToString();
+		parameters["xTimesPurchasingSugar"] = xTimesPurchasingSugar.ToString();
 		PlayerPrefs.SetInt("previous_times_purchased_sugar", timesPurchasingSugar);
-		PlayerPrefs.SetInt(RuntimeServices.op_Addition("times_purchased_", transactionType), timesPurchasingThis);
+		PlayerPrefs.SetInt("times_purchased_" + transactionType, timesPurchasingThis);
 		PlayerPrefs.SetInt("times_purchased_cookies", timesPurchasingCookies);
 		PlayerPrefs.SetInt("times_purchased_sugar", timesPurchasingSugar);
 		MetricsManager.instance.purchase_successful(transactionType, parameters);

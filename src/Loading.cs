@@ -34,7 +34,7 @@ public class Loading : MonoBehaviour {
       First_Time_Playing_Setup ();
 		}
 
-    Progression.current_xp = (float)sTools.Get_Pref ("current_xp", 0);
+    Progression.current_xp = sTools.Get_Pref ("current_xp", 0);
     // The level is worked out from the saved XP before sugar is set, because the fallback for
     // sugar depends on the level.
     Progression.Loading_Determine_Level_And_Level_Reqs ((int)Progression.current_xp);

@@ -19,14 +19,14 @@ public class Pan_Carnie : MonoBehaviour
 
     public Pan_Carnie()
     {
-        m_gutter_message_duration = (float) 3;
+        m_gutter_message_duration = 3;
     }
 
     public virtual void OnTriggerEnter(Collider other_collider)
     {
         GameObject obj = other_collider.gameObject;
         Coin c = (Coin) obj.GetComponent(typeof(Coin));
-        if ((bool) c)
+        if (c)
         {
             // Type 0 coins are never saved and bonus index 1 saves no coins, though any index
             // above 0 saves every trinket.
@@ -34,8 +34,8 @@ public class Pan_Carnie : MonoBehaviour
             {
                 // The roll is saved when it is at most the chance for the current bonus index, so
                 // a chance of 1 always saves and 0 saves only on an exact 0 roll.
-                float num = UnityEngine.Random.Range((float) 0, (float) 1);
-                if (!(num > State.bonus_save_coins_from_side_chance[State.save_from_sides_bonus_index]))
+                float roll = UnityEngine.Random.Range(0f, 1f);
+                if (!(roll > State.bonus_save_coins_from_side_chance[State.save_from_sides_bonus_index]))
                 {
                     // A saved object is handed to the player's pan trigger as if it had landed
                     // there, and none of the removal below runs.
@@ -71,32 +71,30 @@ public class Pan_Carnie : MonoBehaviour
 
     public virtual System.Collections.IEnumerator Gutter_Coin()
     {
-        bool yes = true;
         State.sound_script.play_character_sfx("gutter_prize");
         // The count is shared by both messages, so while any timer is running, a later timer's
         // expiry does not hide a newer message.
         m_gutter_count++;
         // Only one gutter message shows at a time; the newest replaces the other.
-        if (OBJ_GUTTER_PRIZE_MESSAGE.active == yes)
+        if (OBJ_GUTTER_PRIZE_MESSAGE.active)
             OBJ_GUTTER_PRIZE_MESSAGE.active = false;
         OBJ_GUTTER_COIN_MESSAGE.active = true;
         yield return new UnityEngine.WaitForSeconds(m_gutter_message_duration);
         m_gutter_count--;
-        if (m_gutter_count <= 0 && OBJ_GUTTER_COIN_MESSAGE.active == yes)
+        if (m_gutter_count <= 0 && OBJ_GUTTER_COIN_MESSAGE.active)
             OBJ_GUTTER_COIN_MESSAGE.active = false;
     }
 
     public virtual System.Collections.IEnumerator Gutter_Prize()
     {
-        bool yes = true;
         State.sound_script.play_character_sfx("gutter_prize");
         m_gutter_count++;
-        if (OBJ_GUTTER_COIN_MESSAGE.active == yes)
+        if (OBJ_GUTTER_COIN_MESSAGE.active)
             OBJ_GUTTER_COIN_MESSAGE.active = false;
         OBJ_GUTTER_PRIZE_MESSAGE.active = true;
         yield return new UnityEngine.WaitForSeconds(m_gutter_message_duration);
         m_gutter_count--;
-        if (m_gutter_count <= 0 && OBJ_GUTTER_PRIZE_MESSAGE.active == yes)
+        if (m_gutter_count <= 0 && OBJ_GUTTER_PRIZE_MESSAGE.active)
             OBJ_GUTTER_PRIZE_MESSAGE.active = false;
     }
 }

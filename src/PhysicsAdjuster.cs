@@ -22,7 +22,7 @@ public class PhysicsAdjuster : MonoBehaviour {
 
 		for (int i=0; i < State.spawner_script.m_gold_coins_in_game.length; i++) {
 			GameObject go_collider = (GameObject)State.spawner_script.m_gold_coins_in_game[i];
-			if ((bool)go_collider) {
+			if (go_collider) {
 				// Only objects with z below this object's z are changed; objects at or behind it
 				// keep their spawned physics.
 				if (go_collider.transform.position.z >= gameObject.transform.position.z) continue;
@@ -38,7 +38,7 @@ public class PhysicsAdjuster : MonoBehaviour {
 	
 		for (int i=0; i < State.spawner_script.m_gold_coins_using_box_in_game.length; i++) {
 			GameObject go_collider = (GameObject)State.spawner_script.m_gold_coins_using_box_in_game[i];			
-			if ((bool)go_collider) {
+			if (go_collider) {
 				if (go_collider.transform.position.z >= gameObject.transform.position.z) continue;	
 				go_collider.rigidbody.mass = new_cookie_mass;						
 				go_collider.rigidbody.drag = new_cookie_drag;
@@ -51,7 +51,7 @@ public class PhysicsAdjuster : MonoBehaviour {
 		if (effect_special_coins) {
 			for (int i=0; i < State.spawner_script.m_special_coins_in_game.length; i++) {												
 				GameObject go_collider = (GameObject)State.spawner_script.m_special_coins_in_game[i];
-				if ((bool)go_collider) {
+				if (go_collider) {
 					if (go_collider.transform.position.z >= gameObject.transform.position.z) continue;	
 					go_collider.rigidbody.mass = new_cookie_mass;
 					go_collider.rigidbody.drag = new_cookie_drag;

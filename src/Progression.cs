@@ -140,7 +140,7 @@ int bonus_count = 5;
 
 		// The bar spans 4.25 units across the current level only. With xp 262 between 220 and
 		// 304.4: 4.25 * 42 / 84.4 ≈ 2.12.
-		float xp_level_bar_progress_scale_x = 4.25f * (current_xp - m_previous_level_req) / (float)(level_req - m_previous_level_req);
+		float xp_level_bar_progress_scale_x = 4.25f * (current_xp - m_previous_level_req) / (level_req - m_previous_level_req);
 		
 		Vector3 bar_scale = OBJ_LEVEL_BAR_PROGRESS.localScale;
 		bar_scale.x = xp_level_bar_progress_scale_x;

@@ -45,7 +45,7 @@ public class SpecialCookiesMenu : MonoBehaviour
             return;
         // Only one of down, up or cancel is handled per frame, and the input script's frame is
         // closed afterwards.
-        if (((bool)State.menu_button_input_script)){
+        if (State.menu_button_input_script){
             if (State.menu_button_input_script.Get_Button_Down())
                 Push_Or_Release_Button(State.menu_button_input_script.Get_Touched_Object(), true);
             else if (State.menu_button_input_script.Get_Button_Up())
@@ -63,7 +63,7 @@ public class SpecialCookiesMenu : MonoBehaviour
     void  Apply_Button_Effect(GameObject touched_object)
     {
         Push_Or_Release_Button(touched_object, false);
-        if (((bool)State.menu_button_input_script && (touched_object == State.menu_button_input_script.gameObject))){
+        if (State.menu_button_input_script && (touched_object == State.menu_button_input_script.gameObject)){
             Debug.LogError("touched_object == State.menu_button_input_script.gameObject, so it should be impossible to call function now");
             return ;
         }
@@ -77,15 +77,15 @@ public class SpecialCookiesMenu : MonoBehaviour
     /// </summary>
     bool  Should_Push_Or_Release_Button(GameObject touched_object)
     {
-        if (((bool)!touched_object))
+        if (!touched_object)
             return false;
-        if (((bool)!touched_object.renderer))
+        if (!touched_object.renderer)
             return false;
-        if (((bool)!touched_object.renderer.material))
+        if (!touched_object.renderer.material)
             return false;
         if ((touched_object == OBJ_B_BACK))
             return true;
-        if (((bool)State.menu_button_input_script && (touched_object == State.menu_button_input_script.gameObject))){
+        if (State.menu_button_input_script && (touched_object == State.menu_button_input_script.gameObject)){
             Debug.LogError("touched_object == State.menu_button_input_script.gameObject, so it should be impossible to call function now");
             return false;
         }

@@ -6,11 +6,11 @@ public class State : MonoBehaviour
     /// <summary>
     /// Slot numbers for silver and giant coins, used as coin type indexes elsewhere.
     /// </summary>
-    static public int Silver_Coin_Index = (int)4;
-    static public int Giant_Coin_Index = (int)5;
+    static public int Silver_Coin_Index = 4;
+    static public int Giant_Coin_Index = 5;
     static public TapjoyScript tapjoy_script;
     static public int player_coins;
-    static public float unpaused_game_speed = (float)1.0;
+    static public float unpaused_game_speed = 1.0f;
     static public sGame game_script;
     static public Menus menus_script;
     static public Sound sound_script;
@@ -38,7 +38,7 @@ public class State : MonoBehaviour
     static public bool awaiting_ask_to_restore_response;
     static public InAppPurchasing IAP_script;
     static public bool testing_in_editor;
-    static public int sound_is_on = (int)1;
+    static public int sound_is_on = 1;
     static public bool is_new_player;
     static public bool plugins_initialized;
     static public bool m_quitting_popup;
@@ -55,27 +55,27 @@ public class State : MonoBehaviour
     /// Each bonus table has seven entries, indexed from 0 (bonus not bought) to 6; a saved index
     /// above 6 would go out of range.
     /// </summary>
-    static public int[] bonus_online_seconds_per_coin = new int[] {(int)30, (int)25, (int)24, (int)23, (int)23, (int)22, (int)21};
-    static public int[] bonus_offline_minutes_per_coin = new int[] {(int)9, (int)8, (int)7, (int)6, (int)5, (int)5, (int)4};
-    static public int[] bonus_barrier_duration = new int[] {(int)20, (int)23, (int)24, (int)25, (int)26, (int)27, (int)28};
-    static public int[] bonus_red_coin_value_increase = new int[] {(int)0, (int)2, (int)3, (int)3, (int)3, (int)3, (int)4};
-    static public int[] bonus_blue_coin_value_increase = new int[] {(int)0, (int)2, (int)2, (int)3, (int)3, (int)3, (int)3};
-    static public int[] bonus_lightblue_coin_value_increase = new int[] {(int)0, (int)2, (int)2, (int)2, (int)2, (int)3, (int)3};
-    static public int[] bonus_silver_coin_value_increase = new int[] {(int)0, (int)1, (int)1, (int)1, (int)1, (int)2, (int)2};
-    static public int[] bonus_giant_coin_value_increase = new int[] {(int)0, (int)2, (int)3, (int)3, (int)4, (int)4, (int)5};
-    static public int[] bonus_XP_coin_value_increase = new int[] {(int)0, (int)1, (int)1, (int)1, (int)1, (int)1, (int)2};
-    static public int[] bonus_special_drop_frequency_modifier = new int[] {(int)0, (int)6, (int)8, (int)10, (int)12, (int)14, (int)16};
-    static public int bonus_save_prize_from_side_chance = (int)1;
+    static public int[] bonus_online_seconds_per_coin = new int[] {30, 25, 24, 23, 23, 22, 21};
+    static public int[] bonus_offline_minutes_per_coin = new int[] {9, 8, 7, 6, 5, 5, 4};
+    static public int[] bonus_barrier_duration = new int[] {20, 23, 24, 25, 26, 27, 28};
+    static public int[] bonus_red_coin_value_increase = new int[] {0, 2, 3, 3, 3, 3, 4};
+    static public int[] bonus_blue_coin_value_increase = new int[] {0, 2, 2, 3, 3, 3, 3};
+    static public int[] bonus_lightblue_coin_value_increase = new int[] {0, 2, 2, 2, 2, 3, 3};
+    static public int[] bonus_silver_coin_value_increase = new int[] {0, 1, 1, 1, 1, 2, 2};
+    static public int[] bonus_giant_coin_value_increase = new int[] {0, 2, 3, 3, 4, 4, 5};
+    static public int[] bonus_XP_coin_value_increase = new int[] {0, 1, 1, 1, 1, 1, 2};
+    static public int[] bonus_special_drop_frequency_modifier = new int[] {0, 6, 8, 10, 12, 14, 16};
+    static public int bonus_save_prize_from_side_chance = 1;
     /// <summary>
     /// Chance as a fraction: index 2 gives 0.2, a 20% chance of saving coins from the sides.
     /// </summary>
-    static public float[] bonus_save_coins_from_side_chance = new float[] {(float)0, (float)0, 0.2f, 0.25f, 0.35f, 0.45f, 0.5f};
+    static public float[] bonus_save_coins_from_side_chance = new float[] {0, 0, 0.2f, 0.25f, 0.35f, 0.45f, 0.5f};
     /// <summary>
     /// The regen limit is this table entry plus the progression increase, for example 50 at index 0
     /// before any extra.
     /// </summary>
-    static public int[] bonus_coin_regen_limit = new int[] {(int)50, (int)55, (int)60, (int)65, (int)70, (int)75, (int)80};
-    static public int[] bonus_coin_shower_amount = new int[] {(int)8, (int)10, (int)11, (int)12, (int)13, (int)14, (int)15};
+    static public int[] bonus_coin_regen_limit = new int[] {50, 55, 60, 65, 70, 75, 80};
+    static public int[] bonus_coin_shower_amount = new int[] {8, 10, 11, 12, 13, 14, 15};
     static public int initial_bonuses_unlocked;
     static public bool adsFailedToLoad = true;
     static public bool playhaven_supported;
@@ -91,35 +91,35 @@ public class State : MonoBehaviour
     static public  void Set_Coin_Regeneration_Index()
     {
         // A missing preference reads as 0, the unbought level of each bonus.
-        coin_regen_bonus_index = sTools.Get_Pref("chocolates_cbonus", (int)0);
+        coin_regen_bonus_index = sTools.Get_Pref("chocolates_cbonus", 0);
     }
     static public  void Set_Current_Barrier_Duration_Index()
     {
-        coin_walls_bonus_index = sTools.Get_Pref("pies_cbonus", (int)0);
+        coin_walls_bonus_index = sTools.Get_Pref("pies_cbonus", 0);
     }
     static public  void Set_Current_Special_Coin_Value_Index()
     {
-        special_coin_value_bonus_index = sTools.Get_Pref("cupcakes_cbonus", (int)0);
+        special_coin_value_bonus_index = sTools.Get_Pref("cupcakes_cbonus", 0);
     }
     static public  void Set_Current_Drop_Frequency_Index()
     {
-        drop_frequency_bonus_index = sTools.Get_Pref("donuts_cbonus", (int)0);
+        drop_frequency_bonus_index = sTools.Get_Pref("donuts_cbonus", 0);
     }
     static public  void Set_Current_Chance_To_Save_Index()
     {
-        save_from_sides_bonus_index = sTools.Get_Pref("snowflakes_cbonus", (int)0);
+        save_from_sides_bonus_index = sTools.Get_Pref("snowflakes_cbonus", 0);
     }
     static public  void Set_Current_Coin_Regeneration_Index()
     {
-        regen_limit_bonus_index = (int)0;
+        regen_limit_bonus_index = 0;
     }
     static public  void Set_Current_Coin_Shower_Index()
     {
-        coin_shower_bonus_index = sTools.Get_Pref("cheesecakes_cbonus", (int)0);
+        coin_shower_bonus_index = sTools.Get_Pref("cheesecakes_cbonus", 0);
     }
     static public  void Set_Current_XP_Bonus_Value()
     {
-        bonus_xp_for_prizes_and_special_coins = sTools.Get_Pref("cakes_cbonus", (int)0);
+        bonus_xp_for_prizes_and_special_coins = sTools.Get_Pref("cakes_cbonus", 0);
     }
     /// <summary>
     /// All indexes must be loaded before counting, since the count reads each one right after it is
@@ -137,22 +137,22 @@ public class State : MonoBehaviour
         Set_Current_XP_Bonus_Value();
         // Counts how many bonuses are above level 0; for example chocolates at 2 and pies at 1
         // give 2.
-        initial_bonuses_unlocked = (int)0;
-        if ((coin_regen_bonus_index > (int)0))
+        initial_bonuses_unlocked = 0;
+        if (coin_regen_bonus_index > 0)
             initial_bonuses_unlocked++;
-        if ((coin_walls_bonus_index > (int)0))
+        if (coin_walls_bonus_index > 0)
             initial_bonuses_unlocked++;
-        if ((special_coin_value_bonus_index > (int)0))
+        if (special_coin_value_bonus_index > 0)
             initial_bonuses_unlocked++;
-        if ((drop_frequency_bonus_index > (int)0))
+        if (drop_frequency_bonus_index > 0)
             initial_bonuses_unlocked++;
-        if ((save_from_sides_bonus_index > (int)0))
+        if (save_from_sides_bonus_index > 0)
             initial_bonuses_unlocked++;
-        if ((regen_limit_bonus_index > (int)0))
+        if (regen_limit_bonus_index > 0)
             initial_bonuses_unlocked++;
-        if ((coin_shower_bonus_index > (int)0))
+        if (coin_shower_bonus_index > 0)
             initial_bonuses_unlocked++;
-        if ((bonus_xp_for_prizes_and_special_coins > (int)0))
+        if (bonus_xp_for_prizes_and_special_coins > 0)
             initial_bonuses_unlocked++;
     }
     virtual public  void Main()

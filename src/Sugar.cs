@@ -78,9 +78,9 @@ public class Sugar : MonoBehaviour
 	}
 	
 	virtual public void Save_Sugar_Jars(){
-		int jars_saved = (int)0;
+		int jars_saved = 0;
 		// Keys count only the jars saved, so a destroyed jar leaves no gap for the loader.
-		for (int i = (int)(0); i<m_sugar_jars_in_game.length; i++){
+		for (int i = 0; i<m_sugar_jars_in_game.length; i++){
 			GameObject sugar_jar = (GameObject)m_sugar_jars_in_game[i];
 			if ((!sugar_jar))
 				continue;
@@ -97,11 +97,11 @@ public class Sugar : MonoBehaviour
 	}
 	
 	virtual public void Load_Sugar_Jars(){
-		int sugar_jars_saved = (int)sTools.Get_Pref("sugar_jars_saved", (int)0);
+		int sugar_jars_saved = sTools.Get_Pref("sugar_jars_saved", 0);
 		// Caps restoring at 10 jars whatever count was stored.
 		if (sugar_jars_saved > 10)
 			sugar_jars_saved = 10;
-		for (int i = (int)(0); i<sugar_jars_saved; i++){
+		for (int i = 0; i<sugar_jars_saved; i++){
 			GameObject item = (GameObject)Instantiate(PREFAB_SUGAR_JAR);
 			Add_New_Sugar_Jar(item);
 			Transform t = item.transform;

@@ -99,7 +99,7 @@ public class TapjoyScript : MonoBehaviour {
 		if (Application.internetReachability == NetworkReachability.NotReachable)
 		{
 			// With no network, the purchase-failed flow runs instead of opening the offer wall.
-			if ((bool)State.IAP_script) State.IAP_script.StartCoroutine_Auto(State.IAP_script.Purchase_Failed("",""));
+			if (State.IAP_script) State.IAP_script.StartCoroutine_Auto(State.IAP_script.Purchase_Failed("",""));
 		} 
 		else 
 		{

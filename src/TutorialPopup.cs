@@ -4,7 +4,7 @@ using UnityEngine;
 [System.Serializable]
 public class TutorialPopup : MonoBehaviour
 {
-    private float numSecondsDelay = (float)0.25;
+    private float numSecondsDelay = 0.25f;
     public ArrowPrompt S_PROMPT_TRY_TAPPING;
     public ArrowPrompt S_PROMPT_DOUBLE_TRIPLE;
     public ArrowPrompt S_PROMPT_COIN_ATTACK;
@@ -14,16 +14,16 @@ public class TutorialPopup : MonoBehaviour
     /// Starting at 1 keeps the single drop and coin attack tips off; only the triple coin tip reads
     /// its saved flag.
     /// </summary>
-    private int m_got_single_drop_tip_once = (int)1;
+    private int m_got_single_drop_tip_once = 1;
     private int m_got_triple_coin_once;
-    private int m_got_coin_attack_once = (int)1;
+    private int m_got_coin_attack_once = 1;
     [System.NonSerialized]
     private static float pauseStart;
 
     virtual public void Start_Tutorial_Script(){
-        m_got_single_drop_tip_once = (int)1;
+        m_got_single_drop_tip_once = 1;
         m_got_triple_coin_once = sTools.Get_Pref("got_triple-coin_once", 0);
-        m_got_coin_attack_once = (int)1;
+        m_got_coin_attack_once = 1;
     }
     /// <summary>
     /// landing_state 4 adds a drop, 3 removes one and 1 marks the tip seen; five net drops show the
@@ -33,28 +33,28 @@ public class TutorialPopup : MonoBehaviour
         switch (item_type)
         {
         case -1:
-            if (m_got_single_drop_tip_once == (int)0){
-                if ((landing_state == (int)4))
+            if (m_got_single_drop_tip_once == 0){
+                if (landing_state == 4)
                     numSingleDrops++;
-                else if ((landing_state == (int)3))
+                else if (landing_state == 3)
                     numSingleDrops--;
-                else if ((landing_state == (int)1)){
-                    m_got_single_drop_tip_once = (int)1;
+                else if (landing_state == 1){
+                    m_got_single_drop_tip_once = 1;
                     PlayerPrefs.SetInt("got_single-drop_tip_once", 1);
                 }
-                if ((numSingleDrops >= (int)5))
+                if (numSingleDrops >= 5)
                     StartCoroutine_Auto(Display_SingleDrop_Tip());
             }
             break;
-        case (int)3:
-            if (m_got_triple_coin_once == (int)0){
+        case 3:
+            if (m_got_triple_coin_once == 0){
                 numTripleCoins++;
-                if ((numTripleCoins >= (int)3))
+                if (numTripleCoins >= 3)
                     StartCoroutine_Auto(Display_TripleCoin_Tip());
             }
             break;
-        case (int)4:
-            if (m_got_coin_attack_once == (int)0)
+        case 4:
+            if (m_got_coin_attack_once == 0)
                 StartCoroutine_Auto(Display_CoinAttack_Tutorial());
             break;
         }
@@ -65,29 +65,29 @@ public class TutorialPopup : MonoBehaviour
     	if (Time.realtimeSinceStartup - pauseStart > numSecondsDelay) {
     	    S_PROMPT_TRY_TAPPING.Display(true);
     		pauseStart = Time.realtimeSinceStartup;
-    		m_got_single_drop_tip_once = (int)1;
+    		m_got_single_drop_tip_once = 1;
     		PlayerPrefs.SetInt("got_single-drop_tip_once", 1);
     		// Waits 0.1 seconds of game time so the prompt can appear before time scale 0 freezes
     		// play.
     		yield return new WaitForSeconds(0.1f);
-    		Time.timeScale = (int)0;
+    		Time.timeScale = 0;
     	}
     }
     virtual public IEnumerator Display_TripleCoin_Tip() {
     	if (Time.realtimeSinceStartup - pauseStart > numSecondsDelay) {
     	    S_PROMPT_DOUBLE_TRIPLE.Display(true);
     		pauseStart = Time.realtimeSinceStartup;
-    		m_got_triple_coin_once = (int)1;
+    		m_got_triple_coin_once = 1;
     		PlayerPrefs.SetInt("got_triple-coin_once", 1);
     		yield return new WaitForSeconds(0.1f);
-    		Time.timeScale = (int)0;
+    		Time.timeScale = 0;
     	}
     }
     virtual public IEnumerator Display_CoinAttack_Tutorial() {
     	if (Time.realtimeSinceStartup - pauseStart > numSecondsDelay) {
     	    S_PROMPT_COIN_ATTACK.Display(true);
     		pauseStart = Time.realtimeSinceStartup;
-    		m_got_coin_attack_once = (int)1;
+    		m_got_coin_attack_once = 1;
     		PlayerPrefs.SetInt("got_coin-attack_once", 1);
     		yield return new WaitForSeconds(0.1f);
     		Time.timeScale = 0;

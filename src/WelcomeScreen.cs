@@ -96,7 +96,7 @@ public class WelcomeScreen : MonoBehaviour
         var regen_limit = State.Get_Coin_Regen_Limit();
         // Integer truncation drops partial intervals, e.g. 25 minutes at 10 minutes per cookie
         // gives 2.
-        var coins_gained = (int)(time_passed/State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index]);
+        var coins_gained = time_passed/State.bonus_offline_minutes_per_coin[State.coin_regen_bonus_index];
         var already_at_regen_lmit = false;
         // Reaching the limit exactly also counts as being at the limit.
         if (State.player_coins > regen_limit || State.player_coins == regen_limit) already_at_regen_lmit = true;

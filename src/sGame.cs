@@ -87,7 +87,7 @@ public class sGame : MonoBehaviour
 	
 	public virtual IEnumerator Fill_Holes_Start()
 	{
-		(TRANS_HOLE_FILLERS as Transform).gameObject.SetActiveRecursively(true);
+		TRANS_HOLE_FILLERS.gameObject.SetActiveRecursively(true);
 		
 		// The barriers only start rising when they sit behind the active position. A call while
 		// they are already up just restarts the hold timer below.
@@ -140,7 +140,7 @@ public class sGame : MonoBehaviour
 				pos.z = HOLE_FILLERS_INACTIVE_POSITION_Z;
 				TRANS_HOLE_FILLERS.localPosition = pos;
 				m_hole_fillers_dropping = false;
-				(TRANS_HOLE_FILLERS as Transform).gameObject.SetActiveRecursively(false);
+				TRANS_HOLE_FILLERS.gameObject.SetActiveRecursively(false);
 			}
 			else
 			{
