@@ -1,7 +1,6 @@
 // Stand-in for the Boo runtime (Boo.Lang, Boo.Lang.Runtime; the library cannot be had here): the helpers that compiled UnityScript calls, written for this project.
 using System;
 using System.Collections;
-using System.Globalization;
 
 namespace Boo.Lang
 {
@@ -14,27 +13,6 @@ namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices
 	{
-		public static string op_Addition(string lhs, string rhs)
-		{
-			return lhs + rhs;
-		}
-
-		public static string op_Addition(string lhs, object rhs)
-		{
-			return lhs + text(rhs);
-		}
-
-		public static string op_Addition(object lhs, string rhs)
-		{
-			return text(lhs) + rhs;
-		}
-
-		static string text(object value)
-		{
-			if (value is IFormattable f) return f.ToString(null, CultureInfo.InvariantCulture);
-			return value == null ? "" : value.ToString();
-		}
-
 		// Boo truthiness.
 		public static bool ToBool(object value)
 		{
@@ -50,13 +28,6 @@ namespace Boo.Lang.Runtime
 		{
 			if (value is float || value is double || value is decimal) return (int)Convert.ToDouble(value);
 			return Convert.ToInt32(value);
-		}
-
-		public static object Coerce(object value, Type to_type)
-		{
-			if (value == null || to_type.IsInstanceOfType(value)) return value;
-			if (value is IConvertible && typeof(IConvertible).IsAssignableFrom(to_type)) return Convert.ChangeType(value, to_type);
-			throw new InvalidCastException("Cannot coerce " + value.GetType() + " to " + to_type);
 		}
 
 		static bool is_number(object value)
