@@ -177,7 +177,7 @@ public class CollectionsManager : MonoBehaviour
 		State.menus_script.Open_Collections_Menu();
 		Vector3 trans_pos = TRANS_COLLECTIONS_MENU.localPosition;
 		// Jumps the menu to the unlocked collection's best viewing height before showing it.
-		TRANS_COLLECTIONS_MENU.localPosition = trans_pos = new Vector3(trans_pos.x, collection_script.BEST_VISIBILITY_POS_Y, trans_pos.z);
+		TRANS_COLLECTIONS_MENU.localPosition = new Vector3(trans_pos.x, collection_script.BEST_VISIBILITY_POS_Y, trans_pos.z);
 		
 		m_unlocking_display = true;
 		// The component is disabled in Start, so it is enabled here to let Update run during and

@@ -138,9 +138,9 @@ public class InstantEffects : MonoBehaviour {
 		// Below the minimum level, only the locked message is moved to y = 0. The effects menu
 		// stays off-screen.
 		if (Progression.current_level < minimum_level_for_instant_effects) {
-			TRANS_LOCKED_MESSAGE.localPosition = TRANS_LOCKED_MESSAGE.localPosition = new Vector3 (TRANS_LOCKED_MESSAGE.localPosition.x, 0, TRANS_LOCKED_MESSAGE.localPosition.z);
+			TRANS_LOCKED_MESSAGE.localPosition = new Vector3 (TRANS_LOCKED_MESSAGE.localPosition.x, 0, TRANS_LOCKED_MESSAGE.localPosition.z);
 		} else {
-			TRANS_INSTANT_EFFECTS_MENU.localPosition = TRANS_INSTANT_EFFECTS_MENU.localPosition = new Vector3 (TRANS_INSTANT_EFFECTS_MENU.localPosition.x, 0, TRANS_INSTANT_EFFECTS_MENU.localPosition.z);
+			TRANS_INSTANT_EFFECTS_MENU.localPosition = new Vector3 (TRANS_INSTANT_EFFECTS_MENU.localPosition.x, 0, TRANS_INSTANT_EFFECTS_MENU.localPosition.z);
     }
 
     enabled = true;
@@ -149,8 +149,8 @@ public class InstantEffects : MonoBehaviour {
 	public void Close_Menu () {
     // Both panels are moved to y = -50 so that closing works from either the locked message or the
     // effects menu.
-    TRANS_INSTANT_EFFECTS_MENU.localPosition = TRANS_INSTANT_EFFECTS_MENU.localPosition = new Vector3 (TRANS_INSTANT_EFFECTS_MENU.localPosition.x, -50, TRANS_INSTANT_EFFECTS_MENU.localPosition.z);
-    TRANS_LOCKED_MESSAGE.localPosition = TRANS_LOCKED_MESSAGE.localPosition = new Vector3 (TRANS_LOCKED_MESSAGE.localPosition.x, -50, TRANS_LOCKED_MESSAGE.localPosition.z);
+    TRANS_INSTANT_EFFECTS_MENU.localPosition = new Vector3 (TRANS_INSTANT_EFFECTS_MENU.localPosition.x, -50, TRANS_INSTANT_EFFECTS_MENU.localPosition.z);
+    TRANS_LOCKED_MESSAGE.localPosition = new Vector3 (TRANS_LOCKED_MESSAGE.localPosition.x, -50, TRANS_LOCKED_MESSAGE.localPosition.z);
     // Clearing this flag makes a running Not_Enough_Sugar coroutine stop at its next check, so it
     // cannot recolor the title after the menu closes.
     m_showing_not_enough_sugar = false;
@@ -211,8 +211,6 @@ public class InstantEffects : MonoBehaviour {
       // the position and phase itself.
       if (!State.testing_in_editor) touch = Input.GetTouch(0);
 
-      Ray ray = Camera.main.ScreenPointToRay (InputTools.Get_Position (touch));
-      RaycastHit hit = new RaycastHit();
       
       if (InputTools.Phase_is_Began (touch)) {
         m_down_button = null;

@@ -17,8 +17,6 @@ public class MenuButtonInput : MonoBehaviour
     }
     void Set_Button_Pressing_State()
     {
-        var hit = new RaycastHit();
-        
         // Only the first query in a frame evaluates the touch; later Get_Button_* calls in the
         // same frame reuse the stored state until Set_End_Of_Frame sets the flag again.
         if (m_new_frame)
@@ -31,7 +29,6 @@ public class MenuButtonInput : MonoBehaviour
                 // In the editor the default Touch is used and InputTools is left to supply
                 // position and phase.
                 if (!State.testing_in_editor) touch = Input.GetTouch(0);
-                var ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
                 
                 if(InputTools.Phase_is_Began(touch))
                 {

@@ -221,8 +221,6 @@ public class Menus : MonoBehaviour
 				touch = Input.GetTouch(0);
 			}
 			
-			Ray ray = Camera.main.ScreenPointToRay(InputTools.Get_Position(touch));
-			RaycastHit hit = new RaycastHit();
 			
 			if ( InputTools.Phase_is_Began(touch) )
 			{

@@ -62,14 +62,10 @@ public class Plow : MonoBehaviour {
 		// Local z and y are snapped back only when they drift more than 0.01 from their starting
 		// values, keeping the pusher on its track after collisions.
 		if (Mathf.Abs(TRANSFORM.localPosition.z - m_starting_local_z_pos) > 0.01f) {
-			float localZ;
-			Vector3 localPosition = TRANSFORM.localPosition;
-			TRANSFORM.localPosition = localPosition = new Vector3(TRANSFORM.localPosition.x, TRANSFORM.localPosition.y, localZ = m_starting_local_z_pos);
+			TRANSFORM.localPosition = new Vector3(TRANSFORM.localPosition.x, TRANSFORM.localPosition.y, m_starting_local_z_pos);
 		}
 		if (Mathf.Abs(TRANSFORM.localPosition.y - m_starting_local_y_pos) > 0.01f) {			
-			float localY;
-			Vector3 localPosition = TRANSFORM.localPosition;
-			TRANSFORM.localPosition = localPosition = new Vector3(TRANSFORM.localPosition.x, localY = m_starting_local_y_pos, TRANSFORM.localPosition.z);
+			TRANSFORM.localPosition = new Vector3(TRANSFORM.localPosition.x, m_starting_local_y_pos, TRANSFORM.localPosition.z);
 		}
 	}	
 	

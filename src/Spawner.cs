@@ -143,29 +143,28 @@ public partial class Spawner : MonoBehaviour {
 				
 				
 				//#1, adjusting x based on j
-				Vector3 coins_position;
 				// Columns are 0.46 apart along x. In the middle row the outer coins are pulled
 				// 0.25 inward. For example, i=1, j=2 ends at x +0.67 and z +0.33 from the shower
 				// origin.
-				coin_trans.position = coins_position = new Vector3(coin_trans.position.x + (j) * 0.46f, 
+				coin_trans.position = new Vector3(coin_trans.position.x + (j) * 0.46f, 
 																   coin_trans.position.y, 
 																   coin_trans.position.z);
 				
 				if (i == 1) {
 					if (j == 0) {
-						coin_trans.position = coins_position = new Vector3(coin_trans.position.x + 0.25f, 
+						coin_trans.position = new Vector3(coin_trans.position.x + 0.25f, 
 																		   coin_trans.position.y, 
 																		   coin_trans.position.z);
 					}
 					else if (j == 2) {
-						coin_trans.position = coins_position = new Vector3(coin_trans.position.x - 0.25f, 
+						coin_trans.position = new Vector3(coin_trans.position.x - 0.25f, 
 																		   coin_trans.position.y, 
 																		   coin_trans.position.z);
 					}
 				}
 				
 				//#2, adjusting z based on i
-				coin_trans.position = coins_position = new Vector3(coin_trans.position.x, 
+				coin_trans.position = new Vector3(coin_trans.position.x, 
 																   coin_trans.position.y, 
 																   coin_trans.position.z + i * 0.33f);
 				

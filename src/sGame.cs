@@ -124,17 +124,17 @@ public class sGame : MonoBehaviour
 			}
 			else
 			{
-				Vector3 pos2 = TRANS_HOLE_FILLERS.localPosition;
-				pos2.z = new_z;
-				TRANS_HOLE_FILLERS.localPosition = pos2;
+				Vector3 pos = TRANS_HOLE_FILLERS.localPosition;
+				pos.z = new_z;
+				TRANS_HOLE_FILLERS.localPosition = pos;
 			}
 		}
 		else if ( m_hole_fillers_dropping )
 		{
-			float dist2 = Time.deltaTime * HOLE_FILLERS_MOVE_SPEED;
-			float new_z2 = TRANS_HOLE_FILLERS.localPosition.z + dist2;
+			float dist = Time.deltaTime * HOLE_FILLERS_MOVE_SPEED;
+			float new_z = TRANS_HOLE_FILLERS.localPosition.z + dist;
 			
-			if ( new_z2 >= HOLE_FILLERS_INACTIVE_POSITION_Z )
+			if ( new_z >= HOLE_FILLERS_INACTIVE_POSITION_Z )
 			{
 				Vector3 pos = TRANS_HOLE_FILLERS.localPosition;
 				pos.z = HOLE_FILLERS_INACTIVE_POSITION_Z;
@@ -144,9 +144,9 @@ public class sGame : MonoBehaviour
 			}
 			else
 			{
-				Vector3 pos2 = TRANS_HOLE_FILLERS.localPosition;
-				pos2.z = new_z2;
-				TRANS_HOLE_FILLERS.localPosition = pos2;
+				Vector3 pos = TRANS_HOLE_FILLERS.localPosition;
+				pos.z = new_z;
+				TRANS_HOLE_FILLERS.localPosition = pos;
 			}
 		}
 		else
@@ -385,16 +385,14 @@ public class sGame : MonoBehaviour
 				// The tap point is pushed 0.2 forward, then clamped to at least
 				// MINIMUM_SPAWN_POSITION_Z, before the drop. This edits the shared InputTools.hit
 				// in place.
-				float temp_z = InputTools.hit.point.z + .2f;
 				Vector3 temp_pos = InputTools.hit.point;
-				temp_pos.z = temp_z;
+				temp_pos.z = InputTools.hit.point.z + .2f;
 				InputTools.hit.point = temp_pos;
 				
 				if ( InputTools.hit.point.z < MINIMUM_SPAWN_POSITION_Z )
 				{
-					float new_z = MINIMUM_SPAWN_POSITION_Z;
 					Vector3 temp_pos1 = InputTools.hit.point;
-					temp_pos1.z = new_z;
+					temp_pos1.z = MINIMUM_SPAWN_POSITION_Z;
 					InputTools.hit.point = temp_pos1;
 				}
 				Drop_Coin( touched_object, InputTools.hit.point );
