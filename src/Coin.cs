@@ -57,8 +57,8 @@ public class Coin : MonoBehaviour
 	public virtual void Convert_To_Giant_Cookie()
 	{
 		State.spawner_script.Add_New_Special_Coin(gameObject);
-		// Type 5 is what Is_Giant_Coin and the landing check in Update test for.
-		Set_Coin_Type(5);
+		// The giant type is what Is_Giant_Coin and the landing check in Update test for.
+		Set_Coin_Type(State.Giant_Coin_Index);
 		Generate_Chocolate_Chips();
 		Vector3 scale = TRANSFORM.localScale;
 		// A localScale of 1,1,1 becomes 2,2,1.5.
@@ -74,7 +74,7 @@ public class Coin : MonoBehaviour
 	
 	public virtual bool Is_Giant_Coin()
 	{
-		return m_coin_type == 5;
+		return m_coin_type == State.Giant_Coin_Index;
 	}
 	
 	public virtual IEnumerator Arrive_From_Shower(bool bonus_coin)
@@ -123,20 +123,20 @@ public class Coin : MonoBehaviour
 	{
 		rigidbody.useConeFriction = false;
 		// Only giant coins keep Update running, since only they check for landing there.
-		if (m_coin_type != 5)
+		if (m_coin_type != State.Giant_Coin_Index)
 			enabled = false;
 	}
 	
 	public virtual bool Is_Silver_Coin()
 	{
-		return m_coin_type == 4;
+		return m_coin_type == State.Silver_Coin_Index;
 	}
 	
 	public virtual void Update()
 	{
 		// touched_down is set inside Giant_Coin_Landing before its first yield, so the landing
 		// starts only once even if the coin stays below -0.016.
-		if (m_coin_type == 5 && touched_down == 0)
+		if (m_coin_type == State.Giant_Coin_Index && touched_down == 0)
 			if (!(transform.position.y >= -0.016f))
 				StartCoroutine_Auto(Giant_Coin_Landing());
 	}

@@ -43,7 +43,7 @@ public class Pan_Carnie : MonoBehaviour
                     return;
                 }
             }
-            if (c.m_coin_type != 0 && c.m_coin_type != 4)
+            if (c.m_coin_type != 0 && c.m_coin_type != State.Silver_Coin_Index)
             {
                 StartCoroutine_Auto(Gutter_Coin());
             }

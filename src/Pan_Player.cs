@@ -132,7 +132,7 @@ public class Pan_Player : MonoBehaviour
 				Special_Coin_Effect(other_coin.m_coin_type);
 				// Types 6 to 8 get no type XP here because Special_Coin_Effect already awarded
 				// their fixed XP.
-				if (other_coin.m_coin_type == 4) State.progression_script.Add_XP(Progression.silver_coin_xp); else if (other_coin.m_coin_type != 6 && other_coin.m_coin_type != 7 && other_coin.m_coin_type != 8) State.progression_script.Add_XP(Progression.special_non_silver_coin_xp);
+				if (other_coin.m_coin_type == State.Silver_Coin_Index) State.progression_script.Add_XP(Progression.silver_coin_xp); else if (other_coin.m_coin_type != 6 && other_coin.m_coin_type != 7 && other_coin.m_coin_type != 8) State.progression_script.Add_XP(Progression.special_non_silver_coin_xp);
 				// Any positive bonus is paid as bonus + 1.
 				if (State.bonus_xp_for_prizes_and_special_coins > 0) State.progression_script.Add_XP(State.bonus_xp_for_prizes_and_special_coins + 1);
 			}
@@ -387,14 +387,14 @@ public class Pan_Player : MonoBehaviour
 			State.game_script.StartCoroutine_Auto(State.game_script.Fill_Holes_Start());
 			Display_Special_Message(TRANS_TEAL_COIN_MESSAGE);
 		}
-		else if (coin_type == 4)
+		else if (coin_type == State.Silver_Coin_Index)
 		{
 			coin_value += State.bonus_silver_coin_value_increase[State.special_coin_value_bonus_index];
 			coin_value++;
 			State.sound_script.play_menu_sfx("sell");
 			Display_Special_Message(TRANS_SILVER_COIN_MESSAGE);
 		}
-		else if (coin_type == 5)
+		else if (coin_type == State.Giant_Coin_Index)
 		{
 			coin_value += State.bonus_giant_coin_value_increase[State.special_coin_value_bonus_index];
 			coin_value += 4;

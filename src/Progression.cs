@@ -374,13 +374,13 @@ public void  Set_Level_Req_When_Leveling_Up (){
 	public void  Silver_Coin_Bonus (){
 	
 		
-		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, 4, true));
-		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, 4, true));
-		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, 4, true));
-		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, 4, false));
-		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, 4, false));
-		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, 4, false));
-		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, 4, false));
+		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, State.Silver_Coin_Index, true));
+		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, State.Silver_Coin_Index, true));
+		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, State.Silver_Coin_Index, true));
+		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, State.Silver_Coin_Index, false));
+		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, State.Silver_Coin_Index, false));
+		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, State.Silver_Coin_Index, false));
+		State.spawner_script.StartCoroutine_Auto(State.spawner_script.Convert_Random_Coin_To_Special(false, State.Silver_Coin_Index, false));
 	}
 
 

@@ -526,8 +526,8 @@ public partial class Spawner : MonoBehaviour {
 		for(int i = 0; i < num_sp_coins_saved; i++) {
 			int coin_type = sTools.Get_Pref("s_sp_coin_type" + i, 1);
 			GameObject saved_sp_coin = null;
-			// Type 5 is taken from pool slot 0 and then given type 5 by Set_Coin_Type.
-			if( coin_type != 5) { //normal gold coins don't get converted to gold cookies.
+			// A giant cookie is taken from pool slot 0 and then given its type by Set_Coin_Type.
+			if( coin_type != State.Giant_Coin_Index) { //normal gold coins don't get converted to gold cookies.
 				saved_sp_coin = m_coin_pool_script.get_object( coin_type, false );
 			}
 			else {
@@ -717,7 +717,7 @@ public partial class Spawner : MonoBehaviour {
 		for(int i = 0; i < num_sp_coins_saved; i++) {
 			int coin_type = sTools.Get_Pref("s_sp_coin_type" + i, 1);
 			GameObject saved_sp_coin = null;
-			if( coin_type != 5) { //normal gold coins don't get converted to gold cookies.
+			if( coin_type != State.Giant_Coin_Index) { //normal gold coins don't get converted to gold cookies.
 				saved_sp_coin = m_coin_pool_script.get_object( coin_type, false );
 			}
 			else {
